@@ -80,7 +80,7 @@ public class Zsx主属性 : MonoBehaviour
     /// If 伤害承受者 is set and alive, damage is redirected to it using its armour and lightning factor.
     /// Otherwise this unit takes it.
     /// </summary>
-    public void 伤害(float 伤害值, string 伤害类型, GameObject 伤害来源, bool 穿甲)
+    public void 伤害(float 伤害值, string 伤害类型, GameObject 伤害来源, bool 穿甲 = false)
     {
         if (无敌 == false)
         {

@@ -1,0 +1,83 @@
+using System.Reflection;
+using DragonBones;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Composes prefabs in code as the scenes would hold them (units.md) and steps frames.
+/// Each test starts from an empty scene and an empty unit list, and fails if a script's message threw.
+/// </summary>
+public abstract class 场景 : System.IDisposable
+{
+    protected 场景()
+    {
+        Host.Reset();
+        Game游戏属性.总单位.Clear();
+        UnityEngine.Random.InitState(7);
+    }
+
+    public void Dispose() => Assert.Empty(Host.Errors);
+
+    protected static void 帧(int 次数, float 帧时间 = 0.02f)
+    {
+        for (int i = 0; i < 次数; i++) Host.Step(帧时间);
+    }
+
+    protected static GameObject 节点(string 名字, GameObject 父 = null)
+    {
+        var go = new GameObject(名字);
+        if (父 != null) go.transform.SetParent(父.transform);
+        return go;
+    }
+
+    protected static T 放置<T>(T 预制, float x, float y) where T : Object
+        => Object.Instantiate(预制, new Vector3(x, y, 0), Quaternion.identity);
+
+    /// <summary>A clip: its length, its play count (0 = loops) and its frame events as time, name, time, name, …</summary>
+    protected static AnimationData 片段(string 名字, float 长度, int 次数, params object[] 事件)
+    {
+        var data = new AnimationData { name = 名字, duration = 长度, playTimes = 次数 };
+        for (int i = 0; i < 事件.Length; i += 2)
+            data.events.Add(new FrameEvent { time = System.Convert.ToSingle(事件[i]), name = (string)事件[i + 1] });
+        return data;
+    }
+
+    protected static GameObject 击退预制()
+    {
+        var go = new GameObject("击退");
+        go.AddComponent<JT击退属性>();
+        return go;
+    }
+
+    /// <summary>
+    /// A unit prefab: root with Rigidbody2D, Zsx主属性 and the script T; child 身体 with the armature and a
+    /// MeshRenderer child; a child with the unit's collider. Data, Arm and 击退 are wired as in the scene.
+    /// </summary>
+    protected static GameObject 单位<T>(int 阵营, params AnimationData[] 片段们) where T : Component
+    {
+        GameObject root = 节点(typeof(T).Name);
+        root.AddComponent<Rigidbody2D>();
+        var data = root.AddComponent<Zsx主属性>();
+        data.阵营 = 阵营;
+        GameObject 身体 = 节点("身体", root);
+        data.身体 = 身体.transform;
+        var arm = 身体.AddComponent<UnityArmatureComponent>();
+        arm.animations.AddRange(片段们);
+        节点("网格", 身体).AddComponent<MeshRenderer>();
+        节点("碰撞", root).AddComponent<CircleCollider2D>();
+        if (typeof(T) != typeof(Zsx主属性))
+        {
+            T script = root.AddComponent<T>();
+            连(script, "Data", data);
+            连(script, "Arm", arm);
+            连(script, "击退", 击退预制());
+        }
+        return root;
+    }
+
+    /// <summary>Sets a public field as the inspector would, where the script has it.</summary>
+    protected static void 连(object 脚本, string 字段, object 值)
+        => 脚本.GetType().GetField(字段, BindingFlags.Public | BindingFlags.Instance)?.SetValue(脚本, 值);
+}
