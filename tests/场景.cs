@@ -25,6 +25,17 @@ public abstract class 场景 : System.IDisposable
         for (int i = 0; i < 次数; i++) Host.Step(帧时间);
     }
 
+    /// <summary>Steps 0.02 s frames until the condition holds or the seconds run out; says whether it held.</summary>
+    protected static bool 直到(System.Func<bool> 条件, float 秒 = 10)
+    {
+        for (float t = 0; t < 秒; t += 0.02f)
+        {
+            if (条件()) return true;
+            Host.Step(0.02f);
+        }
+        return 条件();
+    }
+
     protected static GameObject 节点(string 名字, GameObject 父 = null)
     {
         var go = new GameObject(名字);
@@ -41,6 +52,29 @@ public abstract class 场景 : System.IDisposable
         var data = new AnimationData { name = 名字, duration = 长度, playTimes = 次数 };
         for (int i = 0; i < 事件.Length; i += 2)
             data.events.Add(new FrameEvent { time = System.Convert.ToSingle(事件[i]), name = (string)事件[i + 1] });
+        return data;
+    }
+
+    /// <summary>The common placeholder clips (units.md), after the given ones, which take their place by name.</summary>
+    protected static AnimationData[] 基本片段(params AnimationData[] 另外)
+    {
+        var list = new System.Collections.Generic.List<AnimationData>(另外);
+        list.AddRange(new[]
+        {
+            片段("stand", 1, 0), 片段("walk", 1, 0), 片段("walk_back", 1, 0), 片段("run", 1, 0),
+            片段("attack", 0.6f, 1, 0.3f, "ATTACK", 0.6f, "ATTACK_END"),
+            片段("attack2", 0.6f, 1, 0.3f, "ATTACK", 0.6f, "ATTACK_END"),
+            片段("death", 0.5f, 1, 0.5f, "DEATH"), 片段("death2", 0.5f, 1, 0.5f, "DEATH"),
+        });
+        return list.ToArray();
+    }
+
+    /// <summary>A unit with no behaviour script that the scene lists as a unit: a target.</summary>
+    protected static Zsx主属性 靶子(int 阵营, float x, float y, float 生命值 = 40)
+    {
+        var data = 放置(单位<Zsx主属性>(阵营), x, y).GetComponent<Zsx主属性>();
+        data.生命值 = 生命值;
+        Game游戏属性.总单位.Add(data.gameObject);
         return data;
     }
 

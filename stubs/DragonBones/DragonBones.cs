@@ -45,13 +45,60 @@ namespace DragonBones
         public Bone GetBone(string name) => new Bone { name = name };
     }
 
+    /// <summary>Plays one clip: the playhead moves by the frame time × timeScale and passes the clip's frame events.</summary>
     public class Animation
     {
         public float timeScale = 1;
+        internal UnityArmatureComponent owner;
+        AnimationData clip;
+        float time;
+        int playTimes, played, playing;
+        bool complete;
 
+        /// <summary>Starts a clip from 0; playTimes -1 takes the clip's own count, 0 loops. A clip the data lacks plays nothing.</summary>
         public AnimationState Play(string animationName, int playTimes = -1)
         {
-            return null;
+            AnimationData data = owner.animations.Find(a => a.name == animationName);
+            if (data == null) return null;
+            clip = data;
+            time = 0;
+            this.playTimes = playTimes < 0 ? data.playTimes : playTimes;
+            played = 0;
+            complete = false;
+            playing++;
+            return new AnimationState { name = animationName };
+        }
+
+        internal void Advance(float deltaTime)
+        {
+            if (clip == null || complete) return;
+            int started = playing;
+            float end = time + deltaTime * timeScale;
+            while (true)
+            {
+                bool last = end >= clip.duration;
+                foreach (FrameEvent e in clip.events)
+                    if (e.time >= time && (e.time < end || last && e.time <= clip.duration))
+                    {
+                        owner.Dispatch(EventObject.FRAME_EVENT, e.name);
+                        if (playing != started) return;
+                    }
+                if (!last)
+                {
+                    time = end;
+                    return;
+                }
+                played++;
+                if (playTimes > 0 && played >= playTimes || clip.duration <= 0)
+                {
+                    complete = true;
+                    time = clip.duration;
+                    owner.Dispatch(EventObject.COMPLETE, clip.name);
+                    return;
+                }
+                end -= clip.duration;
+                time = 0;
+            }
         }
     }
 
@@ -67,6 +114,26 @@ namespace DragonBones
         public int sortingOrder;
 
         [System.NonSerialized] readonly Dictionary<string, List<ListenerDelegate<EventObject>>> listeners = new Dictionary<string, List<ListenerDelegate<EventObject>>>();
+
+        public UnityArmatureComponent() => animation.owner = this;
+
+        void Start()
+        {
+            if (!string.IsNullOrEmpty(animationName)) animation.Play(animationName);
+        }
+
+        void Update() => animation.Advance(Time.deltaTime);
+
+        internal void Dispatch(string type, string name)
+        {
+            if (!listeners.TryGetValue(type, out var list)) return;
+            var eventObject = new EventObject { type = type, name = name };
+            foreach (ListenerDelegate<EventObject> listener in list.ToArray())
+            {
+                try { listener(type, eventObject); }
+                catch (System.Exception e) { Host.Log(e); }
+            }
+        }
 
         public void AddDBEventListener(string type, ListenerDelegate<EventObject> listener)
         {
