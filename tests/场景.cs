@@ -111,6 +111,27 @@ public abstract class 场景 : System.IDisposable
         return root;
     }
 
+    /// <summary>
+    /// A bullet prefab: root with Zd子弹属性; child 0 with the script T, its armature (paused: starting
+    /// timeScale 0) and a trigger collider. Data, Arm and 击退 are wired as in the scene.
+    /// </summary>
+    protected static GameObject 子弹<T>(params AnimationData[] 片段们) where T : Component
+    {
+        GameObject root = 节点(typeof(T).Name);
+        var data = root.AddComponent<Zd子弹属性>();
+        GameObject child = 节点("子弹", root);
+        data.身体 = child.transform;
+        var arm = child.AddComponent<UnityArmatureComponent>();
+        arm.animations.AddRange(片段们);
+        arm.animation.timeScale = 0;
+        child.AddComponent<CircleCollider2D>().isTrigger = true;
+        T script = child.AddComponent<T>();
+        连(script, "Data", data);
+        连(script, "Arm", arm);
+        连(script, "击退", 击退预制());
+        return root;
+    }
+
     /// <summary>Sets a public field as the inspector would, where the script has it.</summary>
     protected static void 连(object 脚本, string 字段, object 值)
         => 脚本.GetType().GetField(字段, BindingFlags.Public | BindingFlags.Instance)?.SetValue(脚本, 值);

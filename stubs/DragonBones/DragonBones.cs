@@ -74,6 +74,12 @@ namespace DragonBones
             if (clip == null || complete) return;
             int started = playing;
             float end = time + deltaTime * timeScale;
+            if (end < time)
+            {
+                // Played backwards (walk_back): the playhead wraps and passes no events.
+                time = clip.duration > 0 ? (end % clip.duration + clip.duration) % clip.duration : 0;
+                return;
+            }
             while (true)
             {
                 bool last = end >= clip.duration;

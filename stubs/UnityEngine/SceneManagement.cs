@@ -29,6 +29,11 @@ namespace UnityEngine.SceneManagement
 
         internal static void ApplyPendingLoad()
         {
+            if (pending == null) return;
+            Host.DestroyAll();
+            active = pending;
+            pending = null;
+            sceneLoaded?.Invoke(GetActiveScene(), LoadSceneMode.Single);
         }
     }
 }
