@@ -120,7 +120,7 @@ public class UI属性 : MonoBehaviour
 
     public void 保存()
     {
-
+        PlayerPrefs.Save();
     }
 
     public void 删除上一个单位()

@@ -16,9 +16,17 @@ public abstract class 场景 : System.IDisposable
         Host.Reset();
         Game游戏属性.总单位.Clear();
         UnityEngine.Random.InitState(7);
+        PlayerPrefs.FilePath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid() + ".prefs");
+        UI属性.阳光 = 0;
+        UI属性.当前单位 = null;
+        UI属性.当前价格 = 0;
     }
 
-    public void Dispose() => Assert.Empty(Host.Errors);
+    public void Dispose()
+    {
+        System.IO.File.Delete(PlayerPrefs.FilePath);
+        Assert.Empty(Host.Errors);
+    }
 
     protected static void 帧(int 次数, float 帧时间 = 0.02f)
     {

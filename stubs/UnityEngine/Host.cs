@@ -116,7 +116,7 @@ namespace UnityEngine
 
         static GameObject CloneTree(GameObject source, Transform parent, Dictionary<object, object> map, List<KeyValuePair<Component, Component>> pairs)
         {
-            var go = new GameObject(source.name) { tag = source.tag, layer = source.layer, activeSelf = source.activeSelf };
+            var go = new GameObject(parent is null ? source.name + "(Clone)" : source.name) { tag = source.tag, layer = source.layer, active = source.active };
             scene.Add(go);
             map[source] = go;
             map[source.transform] = go.transform;

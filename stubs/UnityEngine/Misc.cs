@@ -3,6 +3,7 @@
 // The Android bridge is a stand-in for the activity's ad service: it shows no ad, it logs each call.
 using System;
 using System.Collections.Generic;
+using System.IO;
 
 namespace UnityEngine
 {
@@ -29,20 +30,53 @@ namespace UnityEngine
         }
     }
 
+    /// <summary>Ints held in memory, read from a key=value file at first use and written back by Save and on quit.</summary>
     public static class PlayerPrefs
     {
-        static readonly Dictionary<string, int> values = new Dictionary<string, int>();
+        static string path = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "battle-game", "playerprefs.txt");
+        static Dictionary<string, int> loaded;
+
+        /// <summary>The file the preferences live in; the host may point it elsewhere, and they are read from there.</summary>
+        public static string FilePath { get => path; set { path = value; loaded = null; } }
+
+        static Dictionary<string, int> values
+        {
+            get
+            {
+                if (loaded != null) return loaded;
+                loaded = new Dictionary<string, int>();
+                if (File.Exists(path))
+                    foreach (string line in File.ReadAllLines(path))
+                    {
+                        int at = line.LastIndexOf('=');
+                        if (at > 0 && int.TryParse(line.Substring(at + 1), out int v)) loaded[line.Substring(0, at)] = v;
+                    }
+                return loaded;
+            }
+        }
 
         public static int GetInt(string key, int defaultValue = 0) => values.TryGetValue(key, out int v) ? v : defaultValue;
         public static void SetInt(string key, int value) => values[key] = value;
         public static void DeleteKey(string key) => values.Remove(key);
-        public static void Save() { }
+
+        public static void Save()
+        {
+            var lines = new List<string>();
+            foreach (KeyValuePair<string, int> pair in values) lines.Add(pair.Key + "=" + pair.Value);
+            Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(path)));
+            File.WriteAllLines(path, lines);
+        }
     }
 
     public static class Application
     {
         public static event Action quitting;
-        public static void Quit() => quitting?.Invoke();
+
+        public static void Quit()
+        {
+            quitting?.Invoke();
+            PlayerPrefs.Save();
+        }
     }
 
     public class Material

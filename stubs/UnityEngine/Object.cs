@@ -46,7 +46,7 @@ namespace UnityEngine
     {
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
         [NonSerialized] internal bool inScene;
-        [NonSerialized] internal bool activeSelf = true;
+        [NonSerialized] internal bool active = true;
         public string tag = "Untagged";
         public int layer;
 
@@ -58,7 +58,8 @@ namespace UnityEngine
 
         public Transform transform => (Transform)components[0];
         public GameObject gameObject => this;
-        public bool activeInHierarchy => activeSelf && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
+        public bool activeSelf => active;
+        public bool activeInHierarchy => active && (transform.parent is null || transform.parent.gameObject.activeInHierarchy);
 
         public T GetComponent<T>()
         {
@@ -80,7 +81,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
-            activeSelf = value;
+            active = value;
             if (value && inScene) Host.Awaken(this);
         }
     }

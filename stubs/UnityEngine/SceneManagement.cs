@@ -25,6 +25,7 @@ namespace UnityEngine.SceneManagement
         {
             active = "";
             pending = null;
+            sceneLoaded = null;
         }
 
         internal static void ApplyPendingLoad()
