@@ -140,7 +140,7 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && t != stop && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(AllInstance))
-                    if (!f.IsNotSerialized && !f.IsLiteral) f.SetValue(to, CopyValue(f.GetValue(from), map));
+                    if (!f.IsLiteral && !f.IsDefined(typeof(NonSerializedAttribute), false)) f.SetValue(to, CopyValue(f.GetValue(from), map));
         }
 
         static object CopyValue(object value, Dictionary<object, object> map)
