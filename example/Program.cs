@@ -127,7 +127,6 @@ static class Program
         GameObject root = 节点("豌豆");
         var data = root.AddComponent<Zd子弹属性>();
         GameObject child = 节点("子弹", root);
-        data.身体 = child.transform;
         // The project's layer matrix: bullets (layer 9) do not touch each other.
         child.layer = 9;
         Physics2D.IgnoreLayerCollision(9, 9);

@@ -14,6 +14,8 @@ public abstract class 场景 : System.IDisposable
     protected 场景()
     {
         Host.Reset();
+        // The project's layer matrix: bullets (layer 9) do not touch each other.
+        Physics2D.IgnoreLayerCollision(9, 9);
         Game游戏属性.总单位.Clear();
         UnityEngine.Random.InitState(7);
         PlayerPrefs.FilePath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid() + ".prefs");
@@ -128,7 +130,7 @@ public abstract class 场景 : System.IDisposable
         GameObject root = 节点(typeof(T).Name);
         var data = root.AddComponent<Zd子弹属性>();
         GameObject child = 节点("子弹", root);
-        data.身体 = child.transform;
+        child.layer = 9;
         var arm = child.AddComponent<UnityArmatureComponent>();
         arm.animations.AddRange(片段们);
         arm.animation.timeScale = 0;
@@ -139,6 +141,18 @@ public abstract class 场景 : System.IDisposable
         连(script, "击退", 击退预制());
         return root;
     }
+
+    /// <summary>A bullet in the scene whose root is within 5 of the given row (y), or null.</summary>
+    protected static Zd子弹属性 子弹在(float y)
+    {
+        foreach (GameObject go in Host.Objects)
+            if (go.GetComponent<Zd子弹属性>() is Zd子弹属性 zd && System.Math.Abs(go.transform.position.y - y) < 5) return zd;
+        return null;
+    }
+
+    /// <summary>Each unit's health loss since the given values, by unit.</summary>
+    protected static float[] 损失(Zsx主属性[] 单位们, float 起始)
+        => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Select(单位们, u => 起始 - u.生命值));
 
     /// <summary>Sets a public field as the inspector would, where the script has it.</summary>
     protected static void 连(object 脚本, string 字段, object 值)

@@ -387,7 +387,9 @@ public class 界面 : 场景
         Assert.Equal(2, 控制.transform.position.x, 3);
         Assert.Equal(0f, 图片.color.a);
 
-        var 子弹 = 放置(子弹<行为_豌豆子弹Wdzd>(片段("wd", 0.3f, 1)), 3, 1).GetComponent<Zd子弹属性>();
+        GameObject 豌豆 = 子弹<行为_豌豆子弹Wdzd>(片段("wd", 0.3f, 1));
+        豌豆.GetComponent<Zd子弹属性>().身体 = 豌豆.transform.GetChild(0);
+        var 子弹 = 放置(豌豆, 3, 1).GetComponent<Zd子弹属性>();
         子弹.高度 = 0.75f;
         子弹.生命周期 = 10;
         帧(1);
