@@ -88,6 +88,7 @@ public class 僵尸单位 : 场景
         var 片段们 = 片段("attack_run", 0.6f, 1, 0.3f, "ATTACK_RUN", 0.6f, "ATTACK_END");
         GameObject 预制 = 单位<行为_橄榄球僵尸Glqjs>(2, 基本片段(片段们));
         GameObject 撞击框 = 节点("撞击", 预制);
+        撞击框.layer = 10;
         var 圈 = 撞击框.AddComponent<CircleCollider2D>();
         圈.isTrigger = true;
         圈.radius = 0.6f;

@@ -14,8 +14,9 @@ public abstract class 场景 : System.IDisposable
     protected 场景()
     {
         Host.Reset();
-        // The project's layer matrix: bullets (layer 9) do not touch each other.
+        // The project's layer matrix: bullets (layer 9) touch neither each other nor hitboxes (layer 10).
         Physics2D.IgnoreLayerCollision(9, 9);
+        Physics2D.IgnoreLayerCollision(9, 10);
         Game游戏属性.总单位.Clear();
         UnityEngine.Random.InitState(7);
         PlayerPrefs.FilePath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid() + ".prefs");
