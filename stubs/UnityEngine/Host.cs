@@ -25,7 +25,7 @@ namespace UnityEngine
         /// <summary>The objects in the scene, in the order they came in.</summary>
         public static IReadOnlyList<GameObject> Objects => scene;
 
-        /// <summary>Empties the scene and puts time, input, preferences and the ad log back to their start.</summary>
+        /// <summary>Empties the scene and puts time, input, contacts, the scene manager and the ad log back to their start.</summary>
         public static void Reset()
         {
             foreach (GameObject go in scene) go.destroyed = true;
@@ -42,26 +42,26 @@ namespace UnityEngine
         {
             Time.deltaTime = frameTime * Time.timeScale;
             Time.time += Time.deltaTime;
-            foreach (Component c in Live())
-                if (!c.started && c.awoken && (!(c is Behaviour b) || b.enabled) && c.alive && c.owner.activeInHierarchy)
+            foreach (Behaviour c in Live())
+                if (!c.started && c.awoken && c.enabled && c.alive && c.owner.activeInHierarchy)
                 {
                     c.started = true;
                     Send(c, "Start");
                 }
-            foreach (Component c in Live())
-                if (c.started && ((Behaviour)c).enabled && c.alive && c.owner.activeInHierarchy) Send(c, "Update");
+            foreach (Behaviour c in Live())
+                if (c.started && c.enabled && c.alive && c.owner.activeInHierarchy) Send(c, "Update");
             RunInvokes();
             Physics2D.Step();
             RunDestroys();
             SceneManagement.SceneManager.ApplyPendingLoad();
         }
 
-        static List<Component> Live()
+        static List<Behaviour> Live()
         {
-            var list = new List<Component>();
+            var list = new List<Behaviour>();
             foreach (GameObject go in scene.ToArray())
                 foreach (Component c in go.components.ToArray())
-                    if (c is Behaviour) list.Add(c);
+                    if (c is Behaviour b) list.Add(b);
             return list;
         }
 
