@@ -281,7 +281,7 @@ public class 界面 : 场景
         }).ToArray();
         dr = 放置(go, 20, 0).GetComponent<DR敌人出兵点>();
 
-        int[] 波(params int[] 期望) => "ABCDE".Select(c => Game游戏属性.总单位.Count(u => u.name == c + "(Clone)")).ToArray();
+        int[] 波() => "ABCDE".Select(c => Game游戏属性.总单位.Count(u => u.name == c + "(Clone)")).ToArray();
         void 清场()
         {
             foreach (GameObject u in Game游戏属性.总单位.ToArray()) Object.Destroy(u);
