@@ -89,6 +89,15 @@ public abstract class 场景 : System.IDisposable
         return data;
     }
 
+    /// <summary>The scene's MainCamera: orthographic, 10 in front of the field.</summary>
+    protected static Camera 摄像机()
+    {
+        GameObject go = 节点("Main Camera");
+        go.tag = "MainCamera";
+        go.AddComponent<Camera>();
+        return Object.Instantiate(go, new Vector3(0, 0, -10), Quaternion.identity).GetComponent<Camera>();
+    }
+
     protected static GameObject 击退预制()
     {
         var go = new GameObject("击退");

@@ -187,10 +187,7 @@ public class 机械与特殊单位 : 场景
     [Fact]
     public void 加拉塔仙人掌Kz_朝光标点滚动_撞到的敌人受伤()
     {
-        GameObject 摄像机 = 节点("Main Camera");
-        摄像机.tag = "MainCamera";
-        摄像机.AddComponent<Camera>();
-        Object.Instantiate(摄像机, new Vector3(0, 0, -10), Quaternion.identity);
+        摄像机();
         Input.mousePosition = new Vector3(960, 540 + 7 * 108, 0);
         var 滚 = 放置(仙人掌<行为_加拉塔仙人掌Kz, 行为_加拉塔仙人掌撞击Kz>(1, 0), 0, 0);
         var 脚本 = 滚.GetComponent<行为_加拉塔仙人掌Kz>();

@@ -18,14 +18,6 @@ public class 界面 : 场景
         return 放置(root, 0, 0).GetComponent<UI属性>();
     }
 
-    static Camera 摄像机()
-    {
-        GameObject go = 节点("Main Camera");
-        go.tag = "MainCamera";
-        go.AddComponent<Camera>();
-        return Object.Instantiate(go, new Vector3(0, 0, -10), Quaternion.identity).GetComponent<Camera>();
-    }
-
     static DW单位按钮属性 单位按钮(GameObject 单位, int 价格)
     {
         GameObject go = 节点("按钮");

@@ -103,10 +103,8 @@ namespace UnityEngine
         {
             if (!c) return;
             GameObject own = c.gameObject, body = Body(c);
-            foreach (Component script in own.components.ToArray())
-                if (script is MonoBehaviour && script) Host.Send(script, message, other);
-            if (body != own)
-                foreach (Component script in body.components.ToArray())
+            foreach (GameObject target in body == own ? new[] { own } : new[] { own, body })
+                foreach (Component script in target.components.ToArray())
                     if (script is MonoBehaviour && script) Host.Send(script, message, other);
         }
     }
