@@ -125,13 +125,11 @@ public class UI属性 : MonoBehaviour
 
     public void 删除上一个单位()
     {
-        // Only deactivates the last listed unit. It stays in 总单位 and so still counts toward
-        // victory and wave checks.
         if(Game游戏属性.总单位.Count>0)
         {
             if(Game游戏属性.总单位[Game游戏属性.总单位.Count - 1])
             {
-                Game游戏属性.总单位[Game游戏属性.总单位.Count - 1].gameObject.SetActive(false);
+                Destroy(Game游戏属性.总单位[Game游戏属性.总单位.Count - 1].gameObject);
             }
         }
     }

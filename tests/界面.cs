@@ -153,8 +153,13 @@ public class 界面 : 场景
         var 先 = 放置(单位<行为_普通僵尸Ptjs>(1, 基本片段()), 0, 0);
         var 后 = 放置(单位<行为_普通僵尸Ptjs>(1, 基本片段()), 1, 0);
         ui.删除上一个单位();
-        Assert.False(后.activeSelf);
-        Assert.True(先.activeSelf);
+        帧(1);
+        Assert.True(后 == null);
+        Assert.Equal(new[] { 先 }, Game游戏属性.总单位);
+        ui.删除上一个单位();
+        帧(1);
+        Assert.True(先 == null);
+        Assert.Empty(Game游戏属性.总单位);
 
         ui.开战();
         Assert.Equal(1, Time.timeScale);
