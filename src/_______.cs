@@ -74,7 +74,7 @@ public class 行为_生化僵尸Shjs : MonoBehaviour
     /// <summary>
     /// 尸体生命值 is the revive pool. Each lethal hit spends 1 and sets health to exactly 1, which marks
     /// the fall state. With the default of 4, the unit can fall four times before health stays at 0
-    /// and it dies for good.
+    /// and it dies for good; a lethal hit with less than 1 left in the pool kills it.
     /// </summary>
     void 死亡判断()
     {
@@ -82,7 +82,7 @@ public class 行为_生化僵尸Shjs : MonoBehaviour
         {
             尸体生命值 = 0f;
         }
-        if (Data.生命值 <= 0f && 尸体生命值 > 0f)
+        if (Data.生命值 <= 0f && 尸体生命值 >= 1f)
         {
             Data.生命值 = 1f;
             尸体生命值 -= 1f;

@@ -50,7 +50,7 @@ public class 僵尸单位 : 场景
         Assert.True(直到(() => data.生命值 == 40, 2));
         Assert.InRange(脚本.尸体生命值, 3, 3.1f);
 
-        脚本.尸体生命值 = 0;
+        脚本.尸体生命值 = 0.5f;
         data.伤害(100, "物理", 僵尸);
         帧(1);
         Assert.Equal("DEATHS", data.状态机);
