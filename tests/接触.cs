@@ -12,8 +12,11 @@ public class 接触 : 场景
         var 豌豆 = 子弹<行为_豌豆子弹Wdzd>(片段("wd", 0.3f, 1));
         var 射手 = 单位<行为_豌豆射手Wdss>(1, 基本片段());
         射手.GetComponent<行为_豌豆射手Wdss>().子弹 = 豌豆;
-        放置(射手, 0, 0);
+        var 脚本 = 放置(射手, 0, 0).GetComponent<行为_豌豆射手Wdss>();
+        Assert.True(直到(() => 脚本.移动速度 > 0.5f, 2));
         var 僵尸 = 放置(单位<行为_普通僵尸Ptjs>(2, 基本片段()), 8, 0).GetComponent<Zsx主属性>();
+        Assert.True(直到(() => 脚本.当前动画 != "WALK", 1));
+        Assert.True(脚本.移动速度 > 0.4f);
 
         Zd子弹属性 飞行中 = null;
         Assert.True(直到(() => (飞行中 = Host.Objects.Select(o => o.GetComponent<Zd子弹属性>()).FirstOrDefault(z => z != null)) != null));
