@@ -266,11 +266,19 @@ public class Zsx主属性 : MonoBehaviour
     private AndroidJavaClass _androidJavaClass;
     public void callAndroidPlayAd(string msg)
     {
-        if (_androidJavaClass == null)
+        try
         {
-            _androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            if (_androidJavaClass == null)
+            {
+                _androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            }
+            _androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity").Call("callJava", msg);
         }
-        _androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity").Call("callJava", msg);
+        catch (System.Exception e)
+        {
+            // Off Android, or where the activity lacks callJava, no ad shows and the caller goes on.
+            Debug.Log(e.Message);
+        }
     }
 
 

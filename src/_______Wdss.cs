@@ -256,11 +256,19 @@ public class 行为_豌豆射手Wdss : MonoBehaviour
     public GameObject[] 打击音效 = new GameObject[0];
     public void callAndroidPlayAd(string msg)
     {
-        if (_androidJavaClass == null)
+        try
         {
-            _androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            if (_androidJavaClass == null)
+            {
+                _androidJavaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+            }
+            _androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity").Call("callJava", msg);
         }
-        _androidJavaClass.GetStatic<AndroidJavaObject>("currentActivity").Call("callJava", msg);
+        catch (System.Exception e)
+        {
+            // Off Android, or where the activity lacks callJava, no ad shows and the caller goes on.
+            Debug.Log(e.Message);
+        }
     }
     private AndroidJavaClass _androidJavaClass;
     public float 视野 = 10;
