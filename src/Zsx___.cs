@@ -84,6 +84,7 @@ public class Zsx主属性 : MonoBehaviour
     {
         if (无敌 == false)
         {
+            float 原生命值 = 生命值;
             if (伤害承受者)
             {
                 if (伤害承受者.GetComponent<Zsx主属性>().死亡 == false)
@@ -157,8 +158,9 @@ public class Zsx主属性 : MonoBehaviour
             }
 
             // Lifesteal is checked on this unit's health even when the damage was redirected. It
-            // fires on every hit while health is at or below 0, and 伤害来源 must not be null.
-            if (生命值 <= 0)
+            // fires once, on the hit that takes health from above 0 to 0 or below, and 伤害来源 must
+            // not be null.
+            if (生命值 <= 0 && 原生命值 > 0)
             {
                 Zsx主属性 伤害者属性=伤害来源.GetComponent<Zsx主属性>();
                 if (伤害者属性)

@@ -68,6 +68,9 @@ public class 主属性伤害 : 场景
         Assert.Equal(35, 攻击者.生命值, 3);
 
         目标.伤害(10, "物理", 攻击者.gameObject);
+        Assert.Equal(35, 攻击者.生命值, 3);
+
+        放置单位(生命值: 5).伤害(10, "物理", 攻击者.gameObject);
         Assert.Equal(40, 攻击者.生命值, 3);
     }
 
