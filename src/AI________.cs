@@ -289,9 +289,9 @@ public class 行为_臭臭僵尸Ccjs : MonoBehaviour
                         Zsx主属性 data = Data.目标.GetComponent<Zsx主属性>();
                         if (敌人判断(data,false))
                         {
-                            // A hit lands out to 2.5 times the reach plus the zombie's own size,
+                            // A hit lands out to 2.5 times the reach plus the target's size,
                             // so a target that backs off during the swing is still struck.
-                            if (Vector2.Distance(data.transform.position, transform.position) < 攻击距离 * 2.5f + Data.碰撞体积)
+                            if (Vector2.Distance(data.transform.position, transform.position) < 攻击距离 * 2.5f + data.碰撞体积)
                             {
                                 data.伤害(this.攻击力 * Data.攻击力比率, this.攻击属性, this.gameObject, false);
 

@@ -283,10 +283,10 @@ public class 行为_生化僵尸Shjs : MonoBehaviour
                     if (Data.目标 != null && Data.生命值 > 0f)
                     {
                         Zsx主属性 目标状态 = Data.目标.GetComponent<Zsx主属性>();
-                        // The hit lands within 2.5 times the start range plus the zombie's own
+                        // The hit lands within 2.5 times the start range plus the target's
                         // size, so a target that steps back slightly during the swing is still
                         // hit.
-                        if (敌人判断(目标状态, false) == true && Vector2.Distance(目标状态.transform.position, transform.position) < 攻击距离 * 2.5f + Data.碰撞体积)
+                        if (敌人判断(目标状态, false) == true && Vector2.Distance(目标状态.transform.position, transform.position) < 攻击距离 * 2.5f + 目标状态.碰撞体积)
                         {
                             目标状态.伤害(攻击力 * Data.攻击力比率, 攻击属性, gameObject, false);
                             GameObject item = Instantiate(击退, transform.position, Quaternion.identity);

@@ -308,7 +308,7 @@ public class 行为_暴徒豌豆Btwd : MonoBehaviour
                     // Re-validates when the frame event fires, because the target may have died or
                     // moved since the animation started. The reach is more generous than the
                     // trigger distance.
-                    if (敌人判断(targetData, false) && Vector2.Distance(targetData.transform.position, this.transform.position) < 2 * 2.5f + Data.碰撞体积)
+                    if (敌人判断(targetData, false) && Vector2.Distance(targetData.transform.position, this.transform.position) < 2 * 2.5f + targetData.碰撞体积)
                     {
                         targetData.伤害(攻击力 * Data.攻击力比率 * 0.6f, 攻击属性, this.gameObject);
 

@@ -322,9 +322,9 @@ public class 行为_读报僵尸Dbjs : MonoBehaviour
                     if (Data.生命值 > 0)
                     {
                         Zsx主属性 另外 = Data.目标.GetComponent<Zsx主属性>();
-                        // The bite reaches 2.5 × attack range plus this unit's size. Range 2 at
-                        // size 1 gives 5, which covers targets that drift during the swing.
-                        if (敌人判断(另外, false) && Vector2.Distance(另外.transform.position, transform.position) < 攻击距离 * 2.5f + Data.碰撞体积)
+                        // The bite reaches 2.5 × attack range plus the target's size. Range 2
+                        // gives 5 plus that size, which covers targets that drift during the swing.
+                        if (敌人判断(另外, false) && Vector2.Distance(另外.transform.position, transform.position) < 攻击距离 * 2.5f + 另外.碰撞体积)
                         {
                             另外.伤害(攻击力 * Data.攻击力比率, 攻击属性, gameObject, false);
                             GameObject 克隆 = Instantiate(击退, transform.position, Quaternion.identity);

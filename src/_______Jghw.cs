@@ -283,10 +283,10 @@ public class 行为_坚果护卫Jghw : MonoBehaviour
                 {
                     var data = Data.目标.GetComponent<Zsx主属性>();
 
-                    // The hit range (2.5× reach plus own size) is looser than the trigger range,
-                    // so a target that stepped back during the wind-up still gets hit. It must
-                    // still be a living enemy.
-                    if (敌人判断(data, false) && Vector2.Distance((Vector2)data.transform.position, (Vector2)transform.position) < 攻击距离 * 2.5f + Data.碰撞体积)
+                    // The hit range (2.5× reach plus the target's size) is looser than the trigger
+                    // range, so a target that stepped back during the wind-up still gets hit. It
+                    // must still be a living enemy.
+                    if (敌人判断(data, false) && Vector2.Distance((Vector2)data.transform.position, (Vector2)transform.position) < 攻击距离 * 2.5f + data.碰撞体积)
                     {
                         data.伤害(攻击力 * Data.攻击力比率, 攻击属性, gameObject, false);
 

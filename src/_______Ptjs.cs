@@ -266,7 +266,7 @@ public class 行为_普通僵尸Ptjs : MonoBehaviour {
 				Zsx主属性 data = Data.目标.GetComponent<Zsx主属性>();
 				// The 2.5 times trigger range leaves slack for a target that moved during the
 				// wind-up.
-				if(敌人判断(data, false) && Vector2.Distance(data.transform.position, transform.position) < 攻击距离 * 2.5f + Data.碰撞体积){
+				if(敌人判断(data, false) && Vector2.Distance(data.transform.position, transform.position) < 攻击距离 * 2.5f + data.碰撞体积){
 					//伤害
 					data.伤害(攻击力 * Data.攻击力比率, 攻击属性, this.gameObject, false);
 

@@ -284,9 +284,9 @@ public class 行为_铁刃醋栗Trcl : MonoBehaviour
                     if (Data.生命值 > 0)
                     {
                         Zsx主属性 目标 = Data.目标.GetComponent<Zsx主属性>();
-                        // The frame event allows 2.5 times the base reach plus this unit's own
+                        // The frame event allows 2.5 times the base reach plus the target's
                         // size, so a target that backs off during the swing is still hit.
-                        if (敌人判断(目标, false) && Vector2.Distance(目标.transform.position, this.transform.position) < 攻击距离 * 2.5f + Data.碰撞体积)
+                        if (敌人判断(目标, false) && Vector2.Distance(目标.transform.position, this.transform.position) < 攻击距离 * 2.5f + 目标.碰撞体积)
                         {
 
                             目标.伤害(攻击力 * Data.攻击力比率, 攻击属性, this.gameObject, false);

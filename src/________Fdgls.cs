@@ -317,7 +317,7 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
                          Zsx主属性 tdata = Data.目标.GetComponent<Zsx主属性>();
 
                          if (敌人判断(tdata, false) == true && Vector2.Distance(tdata.transform.position, transform.position)
-                             < 攻击距离 * 2.5f + Data.碰撞体积)
+                             < 攻击距离 * 2.5f + tdata.碰撞体积)
                          {
                              // Damage is the base attack times the ratio. For example, 22 × 1.0 =
                              // 22.
@@ -438,7 +438,7 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
                          Zsx主属性 tdata = Data.目标.GetComponent<Zsx主属性>();
 
                          if (敌人判断(tdata, false) == true && Vector2.Distance(tdata.transform.position, transform.position)
-                             < 攻击距离 * 2.5f + Data.碰撞体积)
+                             < 攻击距离 * 2.5f + tdata.碰撞体积)
                          {
                              // The burrowed strike deals triple damage. For example, 22 × 1.0 × 3
                              // = 66.

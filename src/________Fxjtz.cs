@@ -267,7 +267,7 @@ public class 行为_废墟践踏者Fxjtz : MonoBehaviour {
 				Zsx主属性 data = Data.目标.GetComponent<Zsx主属性>();
 				// The hit frame uses 2.5 times the trigger range, so a target that stepped back
 				// during the swing still takes the hit.
-				if(敌人判断(data, false) && Vector2.Distance(data.transform.position, transform.position) < 攻击距离 * 2.5f + Data.碰撞体积){
+				if(敌人判断(data, false) && Vector2.Distance(data.transform.position, transform.position) < 攻击距离 * 2.5f + data.碰撞体积){
 					data.伤害(攻击力 * Data.攻击力比率, 攻击属性, this.gameObject, false);
 				}
 			}

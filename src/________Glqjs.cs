@@ -310,7 +310,7 @@ public class 行为_橄榄球僵尸Glqjs : MonoBehaviour
                 if (Data.目标 && Data.生命值 > 0)
                 {
                     Zsx主属性 targetData = Data.目标.GetComponent<Zsx主属性>();
-                    if (敌人判断(targetData, false) && Vector2.Distance(targetData.transform.position, this.transform.position) < 攻击距离 * 2.5f + Data.碰撞体积)
+                    if (敌人判断(targetData, false) && Vector2.Distance(targetData.transform.position, this.transform.position) < 攻击距离 * 2.5f + targetData.碰撞体积)
                     {
                         targetData.伤害(攻击力 * Data.攻击力比率, 攻击属性, this.gameObject);
                     }

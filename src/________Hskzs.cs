@@ -312,9 +312,9 @@ public class 行为_寒霜狂战士Hskzs : MonoBehaviour
 			}
 			{
 				Zsx主属性 component = Data.目标.GetComponent<Zsx主属性>();
-				// The hit frame allows 2.5 times the attack reach plus this unit's own size, so a
+				// The hit frame allows 2.5 times the attack reach plus the target's size, so a
 				// target that has moved a bit since the swing began is still struck.
-				if (敌人判断(component, false) && !(Vector2.Distance(((Component)component).transform.position, ((Component)this).transform.position) >= 攻击距离 * 2.5f + Data.碰撞体积))
+				if (敌人判断(component, false) && !(Vector2.Distance(((Component)component).transform.position, ((Component)this).transform.position) >= 攻击距离 * 2.5f + component.碰撞体积))
 				{
 					component.伤害(攻击力 * Data.攻击力比率, 攻击属性, base.gameObject, false);
 					// Range(1, 4) returns 1, 2 or 3, so the freeze lands on one hit in three.
