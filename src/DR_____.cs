@@ -222,9 +222,9 @@ public class DR敌人出兵点 : MonoBehaviour
 
     private void 出兵(GameObject 出兵)
     {
-        // Picks a random spawn point. Integer Random.Range with the arguments (1, -1) returns only
-        // 1 or 0, so the offset is 0 or +1 on each axis.
-        GameObject a = Instantiate(出兵, 出兵点[Random.Range(0, 出兵点.Length)].position + new Vector3(Random.Range(1,-1), Random.Range(1, -1),0), Quaternion.identity);
+        // Picks a random spawn point. Integer Random.Range(-1, 2) excludes 2, so the offset is -1,
+        // 0 or +1 on each axis.
+        GameObject a = Instantiate(出兵, 出兵点[Random.Range(0, 出兵点.Length)].position + new Vector3(Random.Range(-1, 2), Random.Range(-1, 2),0), Quaternion.identity);
         // Every enemy spawned here has its move speed overwritten to 0.7.
         a.GetComponent<Zsx主属性>().移动速度=0.7f;
     }

@@ -292,7 +292,7 @@ public class 界面 : 场景
         Assert.Equal(9, dr.间隔上限);
         Zsx主属性 兵1 = Game游戏属性.总单位[0].GetComponent<Zsx主属性>();
         Assert.Equal(0.7f, 兵1.移动速度);
-        Assert.InRange(兵1.transform.position.x, 20, 21);
+        Assert.InRange(兵1.transform.position.x, 19, 21);
 
         帧(445);
         Assert.Single(Game游戏属性.总单位);
@@ -314,10 +314,11 @@ public class 界面 : 场景
         foreach (GameObject u in Game游戏属性.总单位)
         {
             Vector3 p = u.transform.position;
-            Assert.InRange(p.x, 20, 21);
-            Assert.True(p.y >= 0 && p.y <= 1 || p.y >= 5 && p.y <= 6);
+            Assert.InRange(p.x, 19, 21);
+            Assert.True(p.y >= -1 && p.y <= 1 || p.y >= 4 && p.y <= 6);
             Assert.Equal(0.7f, u.GetComponent<Zsx主属性>().移动速度);
         }
+        Assert.Contains(Game游戏属性.总单位, u => u.transform.position.x < 20);
     }
 
     /// <summary>A unit with its health bar as a child: two scrollbars, the front and the trailing back.</summary>
