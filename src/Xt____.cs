@@ -77,10 +77,11 @@ public class Xt血条属性 : MonoBehaviour
             Scr2.size = (Mathf.Lerp(Scr2.size, Hp, 0.1f));
         }
 
-        // On healing the front bar eases up toward the value.
+        // On healing the front bar eases up toward the value, and the back bar follows it.
         if (Scr2.size < Hp)
         {
             Scr.size = (Mathf.Lerp(Scr.size, Hp, 0.1f));
+            Scr2.size = Scr.size;
         }
 
         // Removes the bar only when health is gone and the trailing bar has nearly finished. The
