@@ -138,7 +138,7 @@ public class 行为_装甲豌豆Zjwd : MonoBehaviour {
         this.transform.Translate(new Vector2(移动速度 * Data.全局速度 * Data.移动速度 * Data.方向, 0) * Time.deltaTime, Space.World);
     }
     void 索敌() {
-        if (Data.状态机 != "ATTACK") {
+        if (Data.状态机 != "ATTACK" || Data.目标 && Data.目标.GetComponent<Zsx主属性>().生命值 <= 0) {
             Data.目标 = null;
         }
         for (int i = 0; i < Game游戏属性.总单位.Count; i++) {
