@@ -209,7 +209,7 @@ public class 行为_自走雷机甲Zzljj : MonoBehaviour
                 移动速度 = 移动速度上限;
             }
         }
-        else if (当前动画 != "WALK_BACK")
+        else if (当前动画 != "WALK_BACK" && 移动速度 > 0)
         {
             移动速度 -= 加速度 * Time.deltaTime * 2;
             if (移动速度 < 0)
@@ -228,7 +228,7 @@ public class 行为_自走雷机甲Zzljj : MonoBehaviour
                 移动速度 = 移动速度上限 * -1;
             }
         }
-        else if (当前动画 != "WALK")
+        else if (当前动画 != "WALK" && 移动速度 < 0)
         {
             移动速度 += 加速度 * Time.deltaTime * 2;
             if (移动速度 > 0)

@@ -151,7 +151,7 @@ public class 行为_闪电芦苇Sdlw : MonoBehaviour
                 移动速度 = 移动速度上限;
             }
         }
-        else if (当前动画 != "WALK_BACK")
+        else if (当前动画 != "WALK_BACK" && 移动速度 > 0)
         {
             移动速度 -= 加速度 * Time.deltaTime * 2;
             if (移动速度 < 0)
@@ -169,7 +169,7 @@ public class 行为_闪电芦苇Sdlw : MonoBehaviour
                 移动速度 = 移动速度上限 * -1;
             }
         }
-        else if (当前动画 != "WALK")
+        else if (当前动画 != "WALK" && 移动速度 < 0)
         {
             移动速度 += 加速度 * Time.deltaTime * 2;
             if (移动速度 > 0)
