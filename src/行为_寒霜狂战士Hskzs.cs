@@ -8,17 +8,17 @@ using UnityEngine;
 /// </summary>
 public class 行为_寒霜狂战士Hskzs : MonoBehaviour
 {
-	public UnityEngine.GameObject[] 打击音效 = new UnityEngine.GameObject[0];
+	public GameObject[] 打击音效 = new GameObject[0];
 
-	public UnityEngine.GameObject[] 爆炸音效 = new UnityEngine.GameObject[0];
+	public GameObject[] 爆炸音效 = new GameObject[0];
 
-	public UnityEngine.GameObject[] 冻结音效 = new UnityEngine.GameObject[0];
+	public GameObject[] 冻结音效 = new GameObject[0];
 
 	public Zsx主属性 Data;
 
 	public UnityArmatureComponent Arm;
 
-	public UnityEngine.GameObject 击退;
+	public GameObject 击退;
 
 	public float 视野 = 20f;
 
@@ -48,10 +48,10 @@ public class 行为_寒霜狂战士Hskzs : MonoBehaviour
 
 	private void Awake()
 	{
-		Debug.Log((object)"mibeza -> 种植植物:行为_寒霜狂战士Hskzs");
+		Debug.Log("mibeza -> 种植植物:行为_寒霜狂战士Hskzs");
 		Data.callAndroidPlayAd("ShowFullScreen2");
-		Game游戏属性.总单位.Add(base.gameObject);
-		Arm.AddDBEventListener("frameEvent", 事件);
+		Game游戏属性.总单位.Add(gameObject);
+		Arm.AddDBEventListener(EventObject.FRAME_EVENT, 事件);
 		// Staggering the first scan by unit count spreads target searches of units spawned
 		// together across frames; after that it rescans every 0.5 seconds.
 		InvokeRepeating("索敌", Game游戏属性.总单位.Count * 0.01f, 0.5f);
@@ -59,7 +59,7 @@ public class 行为_寒霜狂战士Hskzs : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		Game游戏属性.总单位.Remove(base.gameObject);
+		Game游戏属性.总单位.Remove(gameObject);
 	}
 
 	private void Start()
@@ -90,7 +90,7 @@ public class 行为_寒霜狂战士Hskzs : MonoBehaviour
 	{
 		// Lower and further-left units draw on top: y weighs ten times x, so a 0.1 drop in y
 		// outranks a 1.0 shift in x.
-		Arm.sortingOrder = (int)(((Component)this).transform.position.y * -1000f + ((Component)this).transform.position.x * -100f);
+		Arm.sortingOrder = (int)(transform.position.y * -1000f + transform.position.x * -100f);
 	}
 
 	private void 待机时移动()
@@ -100,10 +100,10 @@ public class 行为_寒霜狂战士Hskzs : MonoBehaviour
 		if (当前动画 != "WALK" && Data.状态机 != "ATTACK" && Data.允许移动)
 		{
 			Data.状态机 = "WALK";
-			if ((bool)Data.目标)
+			if (Data.目标)
 			{
-				Zsx主属性 component = Data.目标.GetComponent<Zsx主属性>();
-				if (Vector2.Distance(component.transform.position, ((Component)this).transform.position) < 攻击距离 + component.碰撞体积)
+				Zsx主属性 data = Data.目标.GetComponent<Zsx主属性>();
+				if (Vector2.Distance(data.transform.position, transform.position) < 攻击距离 + data.碰撞体积)
 				{
 					Data.状态机 = "STAND";
 				}
@@ -157,32 +157,31 @@ public class 行为_寒霜狂战士Hskzs : MonoBehaviour
 				}
 				if (爆炸音效.Length != 0)
 				{
-					int num = Random.Range(0, 爆炸音效.Length);
-					UnityEngine.Object.Destroy(Object.Instantiate(爆炸音效[num], ((Component)this).transform.position, Quaternion.identity), 2f);
+					int 音效 = Random.Range(0, 爆炸音效.Length);
+					Destroy(Instantiate(爆炸音效[音效], transform.position, Quaternion.identity), 2f);
 				}
 				for (int i = 0; i < Game游戏属性.总单位.Count; i++)
 				{
-					Zsx主属性 component2 = Game游戏属性.总单位[i].GetComponent<Zsx主属性>();
+					Zsx主属性 data = Game游戏属性.总单位[i].GetComponent<Zsx主属性>();
 					// Uses the death-rattle check, which also accepts "空中" targets; with false it
 					// skips the nearer-than-current-target test so every enemy in range is hit.
-					if (敌人判断_亡语(component2, false) && !(Vector2.Distance(((Component)component2).transform.position, ((Component)this).transform.position) >= 溅射范围 + component2.碰撞体积))
+					if (敌人判断_亡语(data, false) && Vector2.Distance(data.transform.position, transform.position) < 溅射范围 + data.碰撞体积)
 					{
 						// The burst deals 70% of a normal hit, for example 24 × 1.0 × 0.7 = 16.8,
 						// and uses 1.5 times the normal knockback.
-						component2.伤害(攻击力 * Data.攻击力比率 * 0.7f, 攻击属性, base.gameObject, false);
-						component2.Buff_冻结 = 2.5f;
-						component2.Buff_冰冻减速 = 8f;
+						data.伤害(攻击力 * Data.攻击力比率 * 0.7f, 攻击属性, gameObject, false);
+						data.Buff_冻结 = 2.5f;
+						data.Buff_冰冻减速 = 8f;
 						if (冻结音效.Length > 0)
 						{
-							int num2 = Random.Range(0, 冻结音效.Length);
-							UnityEngine.Object.Destroy(Object.Instantiate(冻结音效[num2], ((Component)this).transform.position, Quaternion.identity), 3f);
+							int 音效 = Random.Range(0, 冻结音效.Length);
+							Destroy(Instantiate(冻结音效[音效], transform.position, Quaternion.identity), 3f);
 						}
-						GameObject gameObject = Object.Instantiate(击退, ((Component)this).transform.position, Quaternion.identity);
-						JT击退属性 component3 = gameObject.GetComponent<JT击退属性>();
-						component3.击退目标 = ((Component)component2).gameObject;
-						component3.击退值 = 击退值 * 1.5f;
-						component3.击退衰减 = 击退衰减;
-						component3.击退方向 = (Vector2)(((Component)component2).transform.position - ((Component)this).transform.position).normalized;
+						JT击退属性 击退属性 = Instantiate(击退, transform.position, Quaternion.identity).GetComponent<JT击退属性>();
+						击退属性.击退目标 = data.gameObject;
+						击退属性.击退值 = 击退值 * 1.5f;
+						击退属性.击退衰减 = 击退衰减;
+						击退属性.击退方向 = (data.transform.position - transform.position).normalized;
 					}
 				}
 				break;
@@ -231,9 +230,9 @@ public class 行为_寒霜狂战士Hskzs : MonoBehaviour
 				移动速度 = 0f;
 			}
 		}
-		if ((bool)Data.目标)
+		if (Data.目标)
 		{
-			if (Data.目标.transform.position.x > ((Component)this).transform.position.x)
+			if (Data.目标.transform.position.x > transform.position.x)
 			{
 				Data.方向 = 1;
 			}
@@ -241,7 +240,7 @@ public class 行为_寒霜狂战士Hskzs : MonoBehaviour
 			{
 				Data.方向 = -1;
 			}
-			((Component)this).transform.Translate((Data.目标.transform.position - ((Component)this).transform.position).normalized * 移动速度 * Data.全局速度 * Data.移动速度 * (float)Data.方向 * Time.deltaTime * Mathf.Sign(Data.方向), Space.World);
+			transform.Translate((Data.目标.transform.position - transform.position).normalized * 移动速度 * Data.全局速度 * Data.移动速度 * Data.方向 * Time.deltaTime * Mathf.Sign(Data.方向), Space.World);
 		}
 		else
 		{
@@ -253,7 +252,7 @@ public class 行为_寒霜狂战士Hskzs : MonoBehaviour
 			{
 				Data.方向 = -1;
 			}
-			((Component)this).transform.Translate(new Vector2(移动速度 * Data.全局速度 * Data.移动速度 * (float)Data.方向, 0f) * Time.deltaTime, Space.World);
+			transform.Translate(new Vector2(移动速度 * Data.全局速度 * Data.移动速度 * Data.方向, 0f) * Time.deltaTime, Space.World);
 		}
 	}
 
@@ -267,8 +266,8 @@ public class 行为_寒霜狂战士Hskzs : MonoBehaviour
 		}
 		for (int i = 0; i < Game游戏属性.总单位.Count; i++)
 		{
-			Zsx主属性 component = Game游戏属性.总单位[i].GetComponent<Zsx主属性>();
-			if (敌人判断(component, true))
+			Zsx主属性 data = Game游戏属性.总单位[i].GetComponent<Zsx主属性>();
+			if (敌人判断(data, true))
 			{
 				// Passing true keeps a candidate only if it is closer than the current target, so
 				// at the end of the loop the nearest valid enemy is chosen.
@@ -289,10 +288,10 @@ public class 行为_寒霜狂战士Hskzs : MonoBehaviour
 
 	private void 攻击判定()
 	{
-		if ((bool)Data.目标)
+		if (Data.目标)
 		{
-			Zsx主属性 component = Data.目标.GetComponent<Zsx主属性>();
-			if (攻击间隔 >= 攻击间隔上限 && Vector2.Distance(((Component)component).transform.position, ((Component)this).transform.position) < 攻击距离 + component.碰撞体积)
+			Zsx主属性 data = Data.目标.GetComponent<Zsx主属性>();
+			if (攻击间隔 >= 攻击间隔上限 && Vector2.Distance(data.transform.position, transform.position) < 攻击距离 + data.碰撞体积)
 			{
 				Data.状态机 = "ATTACK";
 				攻击间隔 = 0f;
@@ -311,33 +310,32 @@ public class 行为_寒霜狂战士Hskzs : MonoBehaviour
 				break;
 			}
 			{
-				Zsx主属性 component = Data.目标.GetComponent<Zsx主属性>();
+				Zsx主属性 data = Data.目标.GetComponent<Zsx主属性>();
 				// The hit frame allows 2.5 times the attack reach plus the target's size, so a
 				// target that has moved a bit since the swing began is still struck.
-				if (敌人判断(component, false) && !(Vector2.Distance(((Component)component).transform.position, ((Component)this).transform.position) >= 攻击距离 * 2.5f + component.碰撞体积))
+				if (敌人判断(data, false) && Vector2.Distance(data.transform.position, transform.position) < 攻击距离 * 2.5f + data.碰撞体积)
 				{
-					component.伤害(攻击力 * Data.攻击力比率, 攻击属性, base.gameObject, false);
+					data.伤害(攻击力 * Data.攻击力比率, 攻击属性, gameObject, false);
 					// Range(1, 4) returns 1, 2 or 3, so the freeze lands on one hit in three.
 					if (Random.Range(1, 4) == 2)
 					{
-						component.Buff_冻结 = 1f;
-						component.Buff_冰冻减速 = 6f;
+						data.Buff_冻结 = 1f;
+						data.Buff_冰冻减速 = 6f;
 						if (冻结音效.Length > 0)
 						{
-							int num = Random.Range(0, 冻结音效.Length);
-							UnityEngine.Object.Destroy(Object.Instantiate(冻结音效[num], ((Component)this).transform.position, Quaternion.identity), 3f);
+							int 音效 = Random.Range(0, 冻结音效.Length);
+							Destroy(Instantiate(冻结音效[音效], transform.position, Quaternion.identity), 3f);
 						}
 					}
-					GameObject gameObject = Object.Instantiate(击退, ((Component)this).transform.position, Quaternion.identity);
-					JT击退属性 component2 = gameObject.GetComponent<JT击退属性>();
-					component2.击退目标 = ((Component)component).gameObject;
-					component2.击退值 = 击退值;
-					component2.击退衰减 = 击退衰减;
-					component2.击退方向 = (Vector2)(((Component)component).transform.position - ((Component)this).transform.position).normalized;
+					JT击退属性 击退属性 = Instantiate(击退, transform.position, Quaternion.identity).GetComponent<JT击退属性>();
+					击退属性.击退目标 = data.gameObject;
+					击退属性.击退值 = 击退值;
+					击退属性.击退衰减 = 击退衰减;
+					击退属性.击退方向 = (data.transform.position - transform.position).normalized;
 					if (打击音效.Length > 0)
 					{
-						int num2 = Random.Range(0, 打击音效.Length);
-						UnityEngine.Object.Destroy(Object.Instantiate(打击音效[num2], ((Component)this).transform.position, Quaternion.identity), 2f);
+						int 音效 = Random.Range(0, 打击音效.Length);
+						Destroy(Instantiate(打击音效[音效], transform.position, Quaternion.identity), 2f);
 					}
 				}
 			}
@@ -348,63 +346,63 @@ public class 行为_寒霜狂战士Hskzs : MonoBehaviour
 			Data.状态机 = "STAND";
 			break;
 		case "DEATH":
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 			break;
 		}
 	}
 
 	private bool 敌人判断(Zsx主属性 data, bool 判断距离)
 	{
-		bool flag = true;
+		bool 可行 = true;
 		// Each test also fails when an earlier test has already failed, so the checks only ever
 		// narrow the result.
-		if (data.生命值 <= 0f || !flag)
+		if (data.生命值 <= 0f || !可行)
 		{
-			flag = false;
+			可行 = false;
 		}
-		if (data.阵营 == Data.阵营 || !flag)
+		if (data.阵营 == Data.阵营 || !可行)
 		{
-			flag = false;
+			可行 = false;
 		}
 		// Only "地面" and "浮空" units are targets here; "空中" units are left out.
-		if ((!(data.碰撞属性 == "地面") && !(data.碰撞属性 == "浮空")) || !flag)
+		if ((data.碰撞属性 != "地面" && data.碰撞属性 != "浮空") || !可行)
 		{
-			flag = false;
+			可行 = false;
 		}
-		if (Vector2.Distance(((Component)data).transform.position, ((Component)this).transform.position) >= 视野 + Data.碰撞体积 || !flag)
+		if (Vector2.Distance(data.transform.position, transform.position) >= 视野 + Data.碰撞体积 || !可行)
 		{
-			flag = false;
+			可行 = false;
 		}
-		if ((bool)Data.目标 && 判断距离 && (Vector2.Distance(((Component)data).transform.position, ((Component)this).transform.position) >= Vector2.Distance(Data.目标.transform.position, ((Component)this).transform.position) || !flag))
+		if (Data.目标 && 判断距离 && (Vector2.Distance(data.transform.position, transform.position) >= Vector2.Distance(Data.目标.transform.position, transform.position) || !可行))
 		{
-			flag = false;
+			可行 = false;
 		}
-		return flag;
+		return 可行;
 	}
 
 	private bool 敌人判断_亡语(Zsx主属性 data, bool 判断距离)
 	{
-		bool flag = true;
-		if (data.生命值 <= 0f || !flag)
+		bool 可行 = true;
+		if (data.生命值 <= 0f || !可行)
 		{
-			flag = false;
+			可行 = false;
 		}
-		if (data.阵营 == Data.阵营 || !flag)
+		if (data.阵营 == Data.阵营 || !可行)
 		{
-			flag = false;
+			可行 = false;
 		}
-		if ((!(data.碰撞属性 == "地面") && !(data.碰撞属性 == "浮空") && !(data.碰撞属性 == "空中")) || !flag)
+		if ((data.碰撞属性 != "地面" && data.碰撞属性 != "浮空" && data.碰撞属性 != "空中") || !可行)
 		{
-			flag = false;
+			可行 = false;
 		}
-		if (Vector2.Distance(((Component)data).transform.position, ((Component)this).transform.position) >= 视野 + Data.碰撞体积 || !flag)
+		if (Vector2.Distance(data.transform.position, transform.position) >= 视野 + Data.碰撞体积 || !可行)
 		{
-			flag = false;
+			可行 = false;
 		}
-		if ((bool)Data.目标 && 判断距离 && (Vector2.Distance(((Component)data).transform.position, ((Component)this).transform.position) >= Vector2.Distance(Data.目标.transform.position, ((Component)this).transform.position) || !flag))
+		if (Data.目标 && 判断距离 && (Vector2.Distance(data.transform.position, transform.position) >= Vector2.Distance(Data.目标.transform.position, transform.position) || !可行))
 		{
-			flag = false;
+			可行 = false;
 		}
-		return flag;
+		return 可行;
 	}
 }

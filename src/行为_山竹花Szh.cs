@@ -7,15 +7,15 @@ using UnityEngine;
 /// </summary>
 public class 行为_山竹花Szh : MonoBehaviour
 {
-	public UnityEngine.GameObject[] 打击音效 = new UnityEngine.GameObject[0];
+	public GameObject[] 打击音效 = new GameObject[0];
 
 	public Zsx主属性 Data;
 
 	public UnityArmatureComponent Arm;
 
-	public UnityEngine.GameObject 击退;
+	public GameObject 击退;
 
-	public UnityEngine.GameObject 子弹;
+	public GameObject 子弹;
 
 	public float 视野 = 10f;
 
@@ -47,10 +47,10 @@ public class 行为_山竹花Szh : MonoBehaviour
 
 	private void Awake()
 	{
-		Debug.Log((object)"mibeza -> 种植植物:行为_山竹花Szh");
+		Debug.Log("mibeza -> 种植植物:行为_山竹花Szh");
 		Data.callAndroidPlayAd("ShowFullScreen2");
-		Game游戏属性.总单位.Add(base.gameObject);
-		Arm.AddDBEventListener("frameEvent", 事件);
+		Game游戏属性.总单位.Add(gameObject);
+		Arm.AddDBEventListener(EventObject.FRAME_EVENT, 事件);
 		// Staggering the first scan by unit count spreads target searches of units spawned
 		// together across frames.
 		InvokeRepeating("索敌", Game游戏属性.总单位.Count * 0.01f, 0.5f);
@@ -58,7 +58,7 @@ public class 行为_山竹花Szh : MonoBehaviour
 
 	private void OnDestroy()
 	{
-		Game游戏属性.总单位.Remove(base.gameObject);
+		Game游戏属性.总单位.Remove(gameObject);
 	}
 
 	private void Start()
@@ -83,7 +83,7 @@ public class 行为_山竹花Szh : MonoBehaviour
 
 	private void 层次()
 	{
-		Arm.sortingOrder = (int)(((Component)this).transform.position.y * -1000f + ((Component)this).transform.position.x * -100f);
+		Arm.sortingOrder = (int)(transform.position.y * -1000f + transform.position.x * -100f);
 	}
 
 	private void 待机时移动()
@@ -91,12 +91,12 @@ public class 行为_山竹花Szh : MonoBehaviour
 		if (当前动画 != "WALK" && Data.状态机 != "ATTACK" && Data.允许移动)
 		{
 			Data.状态机 = "WALK";
-			if ((bool)Data.目标)
+			if (Data.目标)
 			{
-				Zsx主属性 component = Data.目标.GetComponent<Zsx主属性>();
+				Zsx主属性 data = Data.目标.GetComponent<Zsx主属性>();
 				// It stops walking at a fixed 4 plus the target's size, which is closer than the
 				// 7-unit attack reach.
-				if (Vector2.Distance(component.transform.position, ((Component)this).transform.position) < 4f + component.碰撞体积)
+				if (Vector2.Distance(data.transform.position, transform.position) < 4f + data.碰撞体积)
 				{
 					Data.状态机 = "STAND";
 				}
@@ -191,9 +191,9 @@ public class 行为_山竹花Szh : MonoBehaviour
 				移动速度 = 0f;
 			}
 		}
-		if ((bool)Data.目标)
+		if (Data.目标)
 		{
-			if (Data.目标.transform.position.x > ((Component)this).transform.position.x)
+			if (Data.目标.transform.position.x > transform.position.x)
 			{
 				Data.方向 = 1;
 			}
@@ -201,7 +201,7 @@ public class 行为_山竹花Szh : MonoBehaviour
 			{
 				Data.方向 = -1;
 			}
-			((Component)this).transform.Translate((Data.目标.transform.position - ((Component)this).transform.position).normalized * 移动速度 * Data.全局速度 * Data.移动速度 * (float)Data.方向 * Time.deltaTime * Mathf.Sign(Data.方向), Space.World);
+			transform.Translate((Data.目标.transform.position - transform.position).normalized * 移动速度 * Data.全局速度 * Data.移动速度 * Data.方向 * Time.deltaTime * Mathf.Sign(Data.方向), Space.World);
 		}
 		else
 		{
@@ -213,7 +213,7 @@ public class 行为_山竹花Szh : MonoBehaviour
 			{
 				Data.方向 = -1;
 			}
-			((Component)this).transform.Translate(new Vector2(移动速度 * Data.全局速度 * Data.移动速度 * (float)Data.方向, 0f) * Time.deltaTime, Space.World);
+			transform.Translate(new Vector2(移动速度 * Data.全局速度 * Data.移动速度 * Data.方向, 0f) * Time.deltaTime, Space.World);
 		}
 	}
 
@@ -225,8 +225,8 @@ public class 行为_山竹花Szh : MonoBehaviour
 		}
 		for (int i = 0; i < Game游戏属性.总单位.Count; i++)
 		{
-			Zsx主属性 component = Game游戏属性.总单位[i].GetComponent<Zsx主属性>();
-			if (敌人判断(component, true))
+			Zsx主属性 data = Game游戏属性.总单位[i].GetComponent<Zsx主属性>();
+			if (敌人判断(data, true))
 			{
 				Data.目标 = Game游戏属性.总单位[i];
 			}
@@ -243,10 +243,10 @@ public class 行为_山竹花Szh : MonoBehaviour
 
 	private void 攻击判定()
 	{
-		if ((bool)Data.目标)
+		if (Data.目标)
 		{
-			Zsx主属性 component = Data.目标.GetComponent<Zsx主属性>();
-			if (攻击间隔 >= 攻击间隔上限 && Vector2.Distance(((Component)component).transform.position, ((Component)this).transform.position) < 攻击距离 + component.碰撞体积)
+			Zsx主属性 data = Data.目标.GetComponent<Zsx主属性>();
+			if (攻击间隔 >= 攻击间隔上限 && Vector2.Distance(data.transform.position, transform.position) < 攻击距离 + data.碰撞体积)
 			{
 				Data.状态机 = "ATTACK";
 				攻击间隔 = 0f;
@@ -260,42 +260,41 @@ public class 行为_山竹花Szh : MonoBehaviour
 		{
 		case "ATTACK":
 		{
-			if (!(bool)Data.目标)
+			if (!Data.目标)
 			{
 				break;
 			}
 			// The five shots are turned by +20, +10, 0, −10 and −20 degrees around the line to the
 			// target, which makes a symmetric fan.
-			float num = 20f;
+			float 偏移角度 = 20f;
 			if (打击音效.Length != 0)
 			{
-				int num2 = Random.Range(0, 打击音效.Length);
-				UnityEngine.Object.Destroy(Object.Instantiate(打击音效[num2], ((Component)this).transform.position, Quaternion.identity), 2f);
+				int 音效 = Random.Range(0, 打击音效.Length);
+				Destroy(Instantiate(打击音效[音效], transform.position, Quaternion.identity), 2f);
 			}
 			for (int i = 0; i < 5; i++)
 			{
 				// Projectiles are spawned at this unit's position and then given the shooter's
 				// faction so they never hit allies.
-				GameObject gameObject = Object.Instantiate(子弹, new Vector2(((Component)this).transform.position.x, ((Component)this).transform.position.y), Quaternion.identity);
-				Zd子弹属性 component = gameObject.GetComponent<Zd子弹属性>();
-				((Component)component).transform.GetChild(0).up = (Data.目标.transform.position - ((Component)this).transform.position).normalized;
-				((Component)component).transform.GetChild(0).Rotate(Vector3.back * num);
-				num -= 10f;
-				component.阵营 = Data.阵营;
-				component.攻击力 = 攻击力 * Data.攻击力比率;
-				component.击退值 = 击退值;
-				component.击退衰减 = 击退衰减;
-				component.生命值 = 子弹生命值;
-				component.生命周期 = 子弹生命周期;
-				component.速度 = 20f;
+				Zd子弹属性 proj = Instantiate(子弹, new Vector2(transform.position.x, transform.position.y), Quaternion.identity).GetComponent<Zd子弹属性>();
+				proj.transform.GetChild(0).up = (Data.目标.transform.position - transform.position).normalized;
+				proj.transform.GetChild(0).Rotate(Vector3.back * 偏移角度);
+				偏移角度 -= 10f;
+				proj.阵营 = Data.阵营;
+				proj.攻击力 = 攻击力 * Data.攻击力比率;
+				proj.击退值 = 击退值;
+				proj.击退衰减 = 击退衰减;
+				proj.生命值 = 子弹生命值;
+				proj.生命周期 = 子弹生命周期;
+				proj.速度 = 20f;
 				// The flight height grows with size: size 1 and base height 0 gives 0.75, which
 				// the projectile compares against target heights.
-				component.高度 = 0.75f * Data.尺寸 + Data.高度;
-				if ((bool)component.身体)
+				proj.高度 = 0.75f * Data.尺寸 + Data.高度;
+				if (proj.身体)
 				{
-					((Component)component.身体).transform.position = new Vector2(((Component)this).transform.position.x, ((Component)this).transform.position.y + component.高度);
+					proj.身体.transform.position = new Vector2(transform.position.x, transform.position.y + proj.高度);
 				}
-				((Component)component).transform.localScale = new Vector3(Data.尺寸, Data.尺寸, Data.尺寸);
+				proj.transform.localScale = new Vector3(Data.尺寸, Data.尺寸, Data.尺寸);
 			}
 			break;
 		}
@@ -303,34 +302,34 @@ public class 行为_山竹花Szh : MonoBehaviour
 			Data.状态机 = "STAND";
 			break;
 		case "DEATH":
-			UnityEngine.Object.Destroy(base.gameObject);
+			Destroy(gameObject);
 			break;
 		}
 	}
 
 	private bool 敌人判断(Zsx主属性 data, bool 判断距离)
 	{
-		bool flag = true;
-		if (data.生命值 <= 0f || !flag)
+		bool 可行 = true;
+		if (data.生命值 <= 0f || !可行)
 		{
-			flag = false;
+			可行 = false;
 		}
-		if (data.阵营 == Data.阵营 || !flag)
+		if (data.阵营 == Data.阵营 || !可行)
 		{
-			flag = false;
+			可行 = false;
 		}
-		if ((!(data.碰撞属性 == "地面") && !(data.碰撞属性 == "浮空")) || !flag)
+		if ((data.碰撞属性 != "地面" && data.碰撞属性 != "浮空") || !可行)
 		{
-			flag = false;
+			可行 = false;
 		}
-		if (Vector2.Distance(((Component)data).transform.position, ((Component)this).transform.position) >= 视野 + Data.碰撞体积 || !flag)
+		if (Vector2.Distance(data.transform.position, transform.position) >= 视野 + Data.碰撞体积 || !可行)
 		{
-			flag = false;
+			可行 = false;
 		}
-		if ((bool)Data.目标 && 判断距离 && (Vector2.Distance(((Component)data).transform.position, ((Component)this).transform.position) >= Vector2.Distance(Data.目标.transform.position, ((Component)this).transform.position) || !flag))
+		if (Data.目标 && 判断距离 && (Vector2.Distance(data.transform.position, transform.position) >= Vector2.Distance(Data.目标.transform.position, transform.position) || !可行))
 		{
-			flag = false;
+			可行 = false;
 		}
-		return flag;
+		return 可行;
 	}
 }

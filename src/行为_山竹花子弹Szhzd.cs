@@ -7,9 +7,9 @@ using UnityEngine;
 /// </summary>
 public class 行为_山竹花子弹Szhzd : MonoBehaviour
 {
-	public UnityEngine.GameObject[] 打击音效 = new UnityEngine.GameObject[0];
+	public GameObject[] 打击音效 = new GameObject[0];
 
-	public UnityEngine.GameObject 击退;
+	public GameObject 击退;
 
 	public Zd子弹属性 Data;
 
@@ -18,14 +18,14 @@ public class 行为_山竹花子弹Szhzd : MonoBehaviour
 	private void Start()
 	{
 		Arm.animation.Play("zd");
-		Arm.AddDBEventListener("complete", 动画结束);
+		Arm.AddDBEventListener(EventObject.COMPLETE, 动画结束);
 	}
 
 	private void OnDestroy()
 	{
 		// Destroying the parent removes the whole projectile, data holder included, when this
 		// visual child goes away.
-		UnityEngine.Object.Destroy(((Component)base.transform.parent).gameObject);
+		Destroy(transform.parent.gameObject);
 	}
 
 	private void Update()
@@ -46,7 +46,7 @@ public class 行为_山竹花子弹Szhzd : MonoBehaviour
 			// Losing 9 per second, a hit of 3 is down to 0 after about a third of a second, and
 			// any hit after that deals negative damage.
 			Data.攻击力 -= 9f * Time.deltaTime;
-			((Component)Data).transform.Translate(base.transform.up * Data.速度 * Time.deltaTime, Space.World);
+			Data.transform.Translate(transform.up * Data.速度 * Time.deltaTime, Space.World);
 		}
 		else
 		{
@@ -60,39 +60,38 @@ public class 行为_山竹花子弹Szhzd : MonoBehaviour
 	{
 		if (Data.生命值 > 0f)
 		{
-			Zsx主属性 zsx主属性 = ((Component)((Component)collision).transform.parent).GetComponent<Zsx主属性>();
-			bool flag = true;
-			if (!(zsx主属性.生命值 > 0f) || !flag)
+			Zsx主属性 data = collision.transform.parent.GetComponent<Zsx主属性>();
+			bool 可行 = true;
+			if (data.生命值 <= 0f || !可行)
 			{
-				flag = false;
+				可行 = false;
 			}
-			if (zsx主属性.阵营 == Data.阵营 || !flag)
+			if (data.阵营 == Data.阵营 || !可行)
 			{
-				flag = false;
+				可行 = false;
 			}
 			// Only units within 2 height units of the projectile are hit, so ground shots pass
 			// under high fliers.
-			if (!(Mathf.Abs(Data.高度 - zsx主属性.高度) < 2f) || !flag)
+			if (Mathf.Abs(Data.高度 - data.高度) >= 2f || !可行)
 			{
-				flag = false;
+				可行 = false;
 			}
-			if ((!(zsx主属性.碰撞属性 == "地面") && !(zsx主属性.碰撞属性 == "浮空") && !(zsx主属性.碰撞属性 == "空中")) || !flag)
+			if ((data.碰撞属性 != "地面" && data.碰撞属性 != "浮空" && data.碰撞属性 != "空中") || !可行)
 			{
-				flag = false;
+				可行 = false;
 			}
-			if (flag)
+			if (可行)
 			{
-				zsx主属性.伤害(Data.攻击力, Data.攻击属性, base.gameObject, true);
-				GameObject obj = UnityEngine.Object.Instantiate(击退, base.transform.position, Quaternion.identity);
-				JT击退属性 component = obj.GetComponent<JT击退属性>();
-				component.击退目标 = ((Component)zsx主属性).gameObject;
-				component.击退值 = Data.击退值;
-				component.击退衰减 = Data.击退衰减;
-				component.击退方向 = (Vector2)(((Component)zsx主属性).transform.position - ((Component)Data).transform.position).normalized;
+				data.伤害(Data.攻击力, Data.攻击属性, gameObject, true);
+				JT击退属性 击退属性 = Instantiate(击退, transform.position, Quaternion.identity).GetComponent<JT击退属性>();
+				击退属性.击退目标 = data.gameObject;
+				击退属性.击退值 = Data.击退值;
+				击退属性.击退衰减 = Data.击退衰减;
+				击退属性.击退方向 = (data.transform.position - Data.transform.position).normalized;
 				if (打击音效.Length != 0)
 				{
-					int num = Random.Range(0, 打击音效.Length);
-					UnityEngine.Object.Destroy(UnityEngine.Object.Instantiate(打击音效[num], base.transform.position, Quaternion.identity), 2f);
+					int 音效 = Random.Range(0, 打击音效.Length);
+					Destroy(Instantiate(打击音效[音效], transform.position, Quaternion.identity), 2f);
 				}
 				// Each hit uses up one health point; with the default 2 a projectile passes
 				// through one enemy and stops on the second.
@@ -103,6 +102,6 @@ public class 行为_山竹花子弹Szhzd : MonoBehaviour
 
 	private void 动画结束(string type, EventObject eventObject)
 	{
-		UnityEngine.Object.Destroy(base.gameObject);
+		Destroy(gameObject);
 	}
 }
