@@ -30,7 +30,7 @@ public class 行为_自走雷Zzl : MonoBehaviour
     {
         Game游戏属性.总单位.Add(this.gameObject);
         // 添加事件监听器
-        Arm.AddDBEventListener("frameEvent", 事件);
+        Arm.AddDBEventListener(EventObject.FRAME_EVENT, 事件);
         Arm.AddDBEventListener(EventObject.COMPLETE, 结束事件);
         // The first search is staggered by the unit count, 0.01 s per unit, so units spawned
         // together do not all search on the same frame; after that it repeats every 0.5 s.

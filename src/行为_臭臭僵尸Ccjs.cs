@@ -35,7 +35,7 @@ public class 行为_臭臭僵尸Ccjs : MonoBehaviour
 
         Game游戏属性.总单位.Add(this.gameObject);
         // 添加事件监听器
-        Arm.AddDBEventListener("frameEvent", 事件);
+        Arm.AddDBEventListener(EventObject.FRAME_EVENT, 事件);
         InvokeRepeating("索敌",Game游戏属性.总单位.Count *0.01f,0.5f);
     }
 

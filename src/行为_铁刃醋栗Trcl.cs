@@ -13,7 +13,7 @@ public class 行为_铁刃醋栗Trcl : MonoBehaviour
         Debug.Log("mibeza -> 种植植物:行为_铁刃醋栗Trcl");
         Data.callAndroidPlayAd("ShowFullScreen2");
         Game游戏属性.总单位.Add(this.gameObject);
-        Arm.AddDBEventListener("frameEvent", 事件);
+        Arm.AddDBEventListener(EventObject.FRAME_EVENT, 事件);
         // The first search is staggered by registry size, 0.01 s per unit, so that units spawned
         // together do not all search on the same frame; after that it repeats every 0.5 s.
         InvokeRepeating("索敌", Game游戏属性.总单位.Count * 0.01f, 0.5f);

@@ -13,7 +13,7 @@ public class 行为_闪电芦苇Sdlw : MonoBehaviour
         Debug.Log("mibeza -> 种植植物:行为_闪电芦苇Sdlw");
         Data.callAndroidPlayAd("ShowFullScreen2");
         Game游戏属性.总单位.Add(this.gameObject);
-        Arm.AddDBEventListener("frameEvent", 事件);
+        Arm.AddDBEventListener(EventObject.FRAME_EVENT, 事件);
         InvokeRepeating("索敌", Game游戏属性.总单位.Count * 0.01f, 0.5f);
     }
     private void OnDestroy()

@@ -33,7 +33,7 @@ public class 行为_高能向日葵Gnxrk : MonoBehaviour
         // OnDestroy removes it again.
         Game游戏属性.总单位.Add(gameObject);
         //监听事件
-        Arm.AddDBEventListener("frameEvent", 事件);
+        Arm.AddDBEventListener(EventObject.FRAME_EVENT, 事件);
         // Searches for a target every 0.5 s; the first delay grows with the unit count (30 units:
         // 0.3 s), which spreads the searches across frames.
         InvokeRepeating("索敌", Game游戏属性.总单位.Count * 0.01f, 0.5f);

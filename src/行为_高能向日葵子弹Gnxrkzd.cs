@@ -10,7 +10,7 @@ public class 行为_高能向日葵子弹Gnxrkzd : MonoBehaviour
 
     void Start()
     {
-        Arm.AddDBEventListener("complete", 动画结束);
+        Arm.AddDBEventListener(EventObject.COMPLETE, 动画结束);
     }
 
     private void OnDestroy()//自我销毁
