@@ -25,16 +25,16 @@ public class DR敌人出兵点 : MonoBehaviour
         // skipping the wait.
         if (波数 > 0)
         {
-            int a = 0;
+            int 敌人数量 = 0;
             for (int i = 0; i < Game游戏属性.总单位.Count; i++)
             {
                 if (Game游戏属性.总单位[i].GetComponent<Zsx主属性>().阵营 == 2)
                 {
-                    a++;
+                    敌人数量++;
                 }
             }
 
-            if (a <= 0)
+            if (敌人数量 <= 0)
             {
                 间隔 = 间隔上限;
             }
@@ -62,8 +62,8 @@ public class DR敌人出兵点 : MonoBehaviour
                 // index 3 is first used.
                 case 1:
                     {
-                        int b = 1;
-                        for (int i = 0; i < b; i++)
+                        int 数量 = 1;
+                        for (int i = 0; i < 数量; i++)
                         {
                             出兵(单位[0]);
                         }
@@ -71,8 +71,8 @@ public class DR敌人出兵点 : MonoBehaviour
                     break;
                 case 2:
                     {
-                        int b = 2;
-                        for (int i = 0; i < b; i++)
+                        int 数量 = 2;
+                        for (int i = 0; i < 数量; i++)
                         {
                             出兵(单位[0]);
                         }
@@ -80,8 +80,8 @@ public class DR敌人出兵点 : MonoBehaviour
                     break;
                 case 3:
                     {
-                        int b = 4;
-                        for (int i = 0; i < b; i++)
+                        int 数量 = 4;
+                        for (int i = 0; i < 数量; i++)
                         {
                             出兵(单位[0]);
                         }
@@ -89,14 +89,14 @@ public class DR敌人出兵点 : MonoBehaviour
                     break;
                 case 4:
                     {
-                        int b = 5;
-                        for (int i = 0; i < b; i++)
+                        int 数量 = 5;
+                        for (int i = 0; i < 数量; i++)
                         {
                             出兵(单位[0]);
                         }
 
-                        b = 2;
-                        for (int i = 0; i < b; i++)
+                        数量 = 2;
+                        for (int i = 0; i < 数量; i++)
                         {
                             出兵(单位[1]);
                         }
@@ -104,20 +104,20 @@ public class DR敌人出兵点 : MonoBehaviour
                     break;
                 case 5:
                     {
-                        int b = 4;
-                        for (int i = 0; i < b; i++)
+                        int 数量 = 4;
+                        for (int i = 0; i < 数量; i++)
                         {
                             出兵(单位[0]);
                         }
 
-                        b = 4;
-                        for (int i = 0; i < b; i++)
+                        数量 = 4;
+                        for (int i = 0; i < 数量; i++)
                         {
                             出兵(单位[1]);
                         }
 
-                        b = 1;
-                        for (int i = 0; i < b; i++)
+                        数量 = 1;
+                        for (int i = 0; i < 数量; i++)
                         {
                             出兵(单位[3]);
                         }
@@ -125,14 +125,14 @@ public class DR敌人出兵点 : MonoBehaviour
                     break;
                 case 6:
                     {
-                        int b = 7;
-                        for (int i = 0; i < b; i++)
+                        int 数量 = 7;
+                        for (int i = 0; i < 数量; i++)
                         {
                             出兵(单位[1]);
                         }
 
-                        b = 2;
-                        for (int i = 0; i < b; i++)
+                        数量 = 2;
+                        for (int i = 0; i < 数量; i++)
                         {
                             出兵(单位[3]);
                         }
@@ -140,14 +140,14 @@ public class DR敌人出兵点 : MonoBehaviour
                     break;
                 case 7:
                     {
-                        int b = 2;
-                        for (int i = 0; i < b; i++)
+                        int 数量 = 2;
+                        for (int i = 0; i < 数量; i++)
                         {
                             出兵(单位[2]);
                         }
 
-                        b = 2;
-                        for (int i = 0; i < b; i++)
+                        数量 = 2;
+                        for (int i = 0; i < 数量; i++)
                         {
                             出兵(单位[3]);
                         }
@@ -155,8 +155,8 @@ public class DR敌人出兵点 : MonoBehaviour
                     break;
                 case 8:
                     {
-                        int b = 7;
-                        for (int i = 0; i < b; i++)
+                        int 数量 = 7;
+                        for (int i = 0; i < 数量; i++)
                         {
                             出兵(单位[2]);
                         }
@@ -164,13 +164,13 @@ public class DR敌人出兵点 : MonoBehaviour
                     break;
                 case 9:
                     {
-                        int b = 19;
-                        for (int i = 0; i < b; i++)
+                        int 数量 = 19;
+                        for (int i = 0; i < 数量; i++)
                         {
                             出兵(单位[0]);
                         }
-                        b = 2;
-                        for (int i = 0; i < b; i++)
+                        数量 = 2;
+                        for (int i = 0; i < 数量; i++)
                         {
                             出兵(单位[4]);
                         }
@@ -178,32 +178,32 @@ public class DR敌人出兵点 : MonoBehaviour
                     break;
                 case 10:
                     {
-                        int b = 18;
-                        for (int i = 0; i < b; i++)
+                        int 数量 = 18;
+                        for (int i = 0; i < 数量; i++)
                         {
                             出兵(单位[0]);
                         }
 
-                        b = 5;
-                        for (int i = 0; i < b; i++)
+                        数量 = 5;
+                        for (int i = 0; i < 数量; i++)
                         {
                             出兵(单位[1]);
                         }
 
-                        b = 7;
-                        for (int i = 0; i < b; i++)
+                        数量 = 7;
+                        for (int i = 0; i < 数量; i++)
                         {
                             出兵(单位[2]);
                         }
 
-                        b = 3;
-                        for (int i = 0; i < b; i++)
+                        数量 = 3;
+                        for (int i = 0; i < 数量; i++)
                         {
                             出兵(单位[3]);
                         }
 
-                        b = 3;
-                        for (int i = 0; i < b; i++)
+                        数量 = 3;
+                        for (int i = 0; i < 数量; i++)
                         {
                             出兵(单位[4]);
                         }
@@ -224,9 +224,9 @@ public class DR敌人出兵点 : MonoBehaviour
     {
         // Picks a random spawn point. Integer Random.Range(-1, 2) excludes 2, so the offset is -1,
         // 0 or +1 on each axis.
-        GameObject a = Instantiate(出兵, 出兵点[Random.Range(0, 出兵点.Length)].position + new Vector3(Random.Range(-1, 2), Random.Range(-1, 2),0), Quaternion.identity);
+        GameObject 敌人 = Instantiate(出兵, 出兵点[Random.Range(0, 出兵点.Length)].position + new Vector3(Random.Range(-1, 2), Random.Range(-1, 2),0), Quaternion.identity);
         // Every enemy spawned here has its move speed overwritten to 0.7.
-        a.GetComponent<Zsx主属性>().移动速度=0.7f;
+        敌人.GetComponent<Zsx主属性>().移动速度=0.7f;
     }
 
 

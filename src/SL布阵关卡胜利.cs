@@ -14,19 +14,19 @@ public class SL布阵关卡胜利 : MonoBehaviour
         
 
 
-        int a = 0;
+        int 敌人数量 = 0;
         // Counts living units on side 2. Entries are assumed to be non-null and to carry Zsx主属性.
         for (int i = 0; i < Game游戏属性.总单位.Count; i++)
         {
             if (Game游戏属性.总单位[i].GetComponent<Zsx主属性>().阵营 == 2)
             {
-                a++;
+                敌人数量++;
             }
         }
 
         // An empty side 2, including an empty list, counts as a win. This runs every frame, so the
         // ad guard below keeps the ad to a single call.
-        if (a <= 0)
+        if (敌人数量 <= 0)
         {
             Time.timeScale = 0;
             // Expects a child named 过关 with a Button, an Image and a Text as its first child.

@@ -246,19 +246,19 @@ public class Zsx主属性 : MonoBehaviour
 
         // Averages the four colour slots equally, so a single tinted slot contributes a quarter of
         // the result.
-        Color a = Color.Lerp(Color.Lerp(颜色1, 颜色2, 0.5f), Color.Lerp(颜色3, 颜色4, 0.5f), 0.5f);
+        Color 目标颜色 = Color.Lerp(Color.Lerp(颜色1, 颜色2, 0.5f), Color.Lerp(颜色3, 颜色4, 0.5f), 0.5f);
 
         // Eases the colour 10% per frame toward the target. 身体 must be set or this loop throws.
-        主颜色 = Color.Lerp(主颜色, a, 0.1f);
+        主颜色 = Color.Lerp(主颜色, 目标颜色, 0.1f);
 
         for (int i = 0; i < 身体.childCount; i++)
         {
-            MeshRenderer a1 = 身体.GetChild(i).GetComponent<MeshRenderer>();
-            if (a1)
+            MeshRenderer 渲染器 = 身体.GetChild(i).GetComponent<MeshRenderer>();
+            if (渲染器)
             {
                 // Accessing .material creates a per-renderer material copy, so units tint
                 // independently.
-                a1.material.color = 主颜色;
+                渲染器.material.color = 主颜色;
             }
         }
     }

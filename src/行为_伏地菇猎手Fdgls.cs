@@ -120,40 +120,40 @@ public class 行为_伏地菇猎手Fdgls : MonoBehaviour
             {
                 case "STAND":
                     {
-                        // Random.Range with ints excludes the maximum, so x is always 1 and Play
+                        // Random.Range with ints excludes the maximum, so dice is always 1 and Play
                         // always runs. The same holds in every case below.
-                        int x = Random.Range(1,2);
-                        if(x == 1){ Arm.animation.Play("stand"); }
+                        int dice = Random.Range(1,2);
+                        if(dice == 1){ Arm.animation.Play("stand"); }
                         break;
                     }
                 case "ATTACK":
                     {
-                        int x = Random.Range(1, 2);
-                        if (x == 1) { Arm.animation.Play("attack"); }
+                        int dice = Random.Range(1, 2);
+                        if (dice == 1) { Arm.animation.Play("attack"); }
                         break;
                     }
                 case "ATTACK_DOWN":
                     {
-                        int x = Random.Range(1, 2);
-                        if (x == 1) { Arm.animation.Play("attack_down"); }
+                        int dice = Random.Range(1, 2);
+                        if (dice == 1) { Arm.animation.Play("attack_down"); }
                         break;
                     }
                 case "DOWN":
                     {
-                        int x = Random.Range(1, 2);
-                        if (x == 1) { Arm.animation.Play("down"); }
+                        int dice = Random.Range(1, 2);
+                        if (dice == 1) { Arm.animation.Play("down"); }
                         break;
                     }
                 case "STAND_DOWN":
                     {
-                        int x = Random.Range(1, 2);
-                        if (x == 1) { Arm.animation.Play("stand_down"); }
+                        int dice = Random.Range(1, 2);
+                        if (dice == 1) { Arm.animation.Play("stand_down"); }
                         break;
                     }
                 case "DEATH":
                     {
-                        int x = Random.Range(1, 2);
-                        if (x == 1) { Arm.animation.Play("death"); }
+                        int dice = Random.Range(1, 2);
+                        if (dice == 1) { Arm.animation.Play("death"); }
                         break;
                     }
             }

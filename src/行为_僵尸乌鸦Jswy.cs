@@ -352,9 +352,9 @@ public class 行为_僵尸乌鸦Jswy : MonoBehaviour
 
                         if(打击音效.Length != 0)
                         {
-                            int d = UnityEngine.Random.Range(0, 打击音效.Length);
+                            int 音效 = UnityEngine.Random.Range(0, 打击音效.Length);
 
-                            Destroy(Instantiate(打击音效[d], transform.position, Quaternion.identity), 2);
+                            Destroy(Instantiate(打击音效[音效], transform.position, Quaternion.identity), 2);
                         }
                     }
                 }

@@ -67,9 +67,9 @@ public class 行为_冰西瓜子弹Bxgzd : MonoBehaviour
 
                 if (打击音效.Length != 0)
                 {
-                    int d = UnityEngine.Random.Range(0, 打击音效.Length);
+                    int 音效 = UnityEngine.Random.Range(0, 打击音效.Length);
 
-                    Destroy(Instantiate(打击音效[d], transform.position, Quaternion.identity), 2);
+                    Destroy(Instantiate(打击音效[音效], transform.position, Quaternion.identity), 2);
                 }
 
                 for (int i = 0; i < Game游戏属性.总单位.Count; i++)
@@ -92,9 +92,9 @@ public class 行为_冰西瓜子弹Bxgzd : MonoBehaviour
 
                         if(冻结音效.Length != 0)
                         {
-                            int d = UnityEngine.Random.Range(0, 冻结音效.Length);
+                            int 音效 = UnityEngine.Random.Range(0, 冻结音效.Length);
 
-                            Destroy(Instantiate(冻结音效[d], transform.position, Quaternion.identity), 3);
+                            Destroy(Instantiate(冻结音效[音效], transform.position, Quaternion.identity), 3);
                         }
 
                         if (启动冻结 == 2)

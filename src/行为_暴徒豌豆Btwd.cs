@@ -147,15 +147,15 @@ public class 行为_暴徒豌豆Btwd : MonoBehaviour
                 case "STAND":
                     // Random.Range with int bounds excludes the upper bound, so Range(1, 2) is
                     // always 1; Range(1, 3) below picks one of two clips.
-                    int I = Random.Range(1, 1 + 1); if (I == 1)
+                    int dice = Random.Range(1, 1 + 1); if (dice == 1)
                         Arm.animation.Play("stand", -1);
                     break;
                 case "WALK":
-                    I = Random.Range(1, 1 + 1); if (I == 1)
+                    dice = Random.Range(1, 1 + 1); if (dice == 1)
                         Arm.animation.Play("walk", -1);
                     break;
                 case "ATTACK":
-                    I = Random.Range(1, 1 + 1); if (I == 1)
+                    dice = Random.Range(1, 1 + 1); if (dice == 1)
                         Arm.animation.Play("attack", -1);
                     break;
                 case "ATTACK_JZ":
@@ -166,7 +166,7 @@ public class 行为_暴徒豌豆Btwd : MonoBehaviour
                     }
                     break;
                 case "DEATH":
-                    I = Random.Range(1, 1 + 1); if (I == 1)
+                    dice = Random.Range(1, 1 + 1); if (dice == 1)
                         Arm.animation.Play("death", -1);
                     break;
             }
@@ -296,8 +296,8 @@ public class 行为_暴徒豌豆Btwd : MonoBehaviour
                     if (objData.身体) objData.身体.transform.position = new Vector2(this.transform.position.x, this.transform.position.y + objData.高度);
                     if (射击音效.Length != 0)
                     {
-                        int I = Random.Range(0, 射击音效.Length);
-                        Destroy(Instantiate(射击音效[I], this.transform.position, Quaternion.identity), 2f);
+                        int 音效 = Random.Range(0, 射击音效.Length);
+                        Destroy(Instantiate(射击音效[音效], this.transform.position, Quaternion.identity), 2f);
                     }
                 }
                 break;
@@ -321,8 +321,8 @@ public class 行为_暴徒豌豆Btwd : MonoBehaviour
 
                         if (打击音效.Length != 0)
                         {
-                            int I = Random.Range(0, 打击音效.Length);
-                            Destroy(Instantiate(打击音效[I], this.transform.position, Quaternion.identity), 2f);
+                            int 音效 = Random.Range(0, 打击音效.Length);
+                            Destroy(Instantiate(打击音效[音效], this.transform.position, Quaternion.identity), 2f);
                         }
                     }
                 }

@@ -137,23 +137,23 @@ public class 行为_橄榄球僵尸Glqjs : MonoBehaviour
             switch (当前动画)
             {
                 case "STAND":
-                    int I = Random.Range(1, 1 + 1); if (I == 1)
+                    int dice = Random.Range(1, 1 + 1); if (dice == 1)
                         Arm.animation.Play("stand", -1);
                     break;
                 case "WALK":
-                    I = Random.Range(1, 1 + 1); if (I == 1)
+                    dice = Random.Range(1, 1 + 1); if (dice == 1)
                         Arm.animation.Play("walk", -1);
                     break;
                 case "RUN":
-                    I = Random.Range(1, 1 + 1); if (I == 1)
+                    dice = Random.Range(1, 1 + 1); if (dice == 1)
                         Arm.animation.Play("run", -1);
                     break;
                 case "ATTACK":
-                    I = Random.Range(1, 1 + 1); if (I == 1)
+                    dice = Random.Range(1, 1 + 1); if (dice == 1)
                         Arm.animation.Play("attack", -1);
                     break;
                 case "ATTACK_RUN":
-                    I = Random.Range(1, 1 + 1); if (I == 1)
+                    dice = Random.Range(1, 1 + 1); if (dice == 1)
                         Arm.animation.Play("attack_run", -1);
                     break;
                 case "DEATH":
@@ -318,8 +318,8 @@ public class 行为_橄榄球僵尸Glqjs : MonoBehaviour
                 // The hit sound plays even if the main target was not damaged.
                 if (打击音效.Length != 0)
                 {
-                    int I = Random.Range(0, 打击音效.Length);
-                    Destroy(Instantiate(打击音效[I], this.transform.position, Quaternion.identity), 2f);
+                    int 音效 = Random.Range(0, 打击音效.Length);
+                    Destroy(Instantiate(打击音效[音效], this.transform.position, Quaternion.identity), 2f);
                 }
 
                 // Every enemy near the unit, the main target included, takes an extra 30% splash
@@ -352,8 +352,8 @@ public class 行为_橄榄球僵尸Glqjs : MonoBehaviour
                         // those hit.
                         if (打击音效.Length != 0)
                         {
-                            int I = Random.Range(0, 打击音效.Length);
-                            Destroy(Instantiate(打击音效[I], this.transform.position, Quaternion.identity), 2f);
+                            int 音效 = Random.Range(0, 打击音效.Length);
+                            Destroy(Instantiate(打击音效[音效], this.transform.position, Quaternion.identity), 2f);
                         }
 
                         if (Vector2.Distance(targetData.transform.position, this.transform.position) < 攻击距离 * 2.5f + targetData.碰撞体积)

@@ -289,16 +289,15 @@ public class 行为_生化僵尸Shjs : MonoBehaviour
                         if (敌人判断(目标状态, false) == true && Vector2.Distance(目标状态.transform.position, transform.position) < 攻击距离 * 2.5f + 目标状态.碰撞体积)
                         {
                             目标状态.伤害(攻击力 * Data.攻击力比率, 攻击属性, gameObject, false);
-                            GameObject item = Instantiate(击退, transform.position, Quaternion.identity);
-                            JT击退属性 item1 = item.GetComponent<JT击退属性>();
-                            item1.击退目标 = 目标状态.gameObject;
-                            item1.击退值 = 击退值;
-                            item1.击退衰减 = 击退衰减;
-                            item1.击退方向 = (目标状态.transform.position - transform.position).normalized;
+                            JT击退属性 击退属性 = Instantiate(击退, transform.position, Quaternion.identity).GetComponent<JT击退属性>();
+                            击退属性.击退目标 = 目标状态.gameObject;
+                            击退属性.击退值 = 击退值;
+                            击退属性.击退衰减 = 击退衰减;
+                            击退属性.击退方向 = (目标状态.transform.position - transform.position).normalized;
                             if (打击音效.Length > 0)
                             {
-                                int Ryz = Random.Range(0, 打击音效.Length);
-                                Destroy(Instantiate(打击音效[Ryz], transform.position, Quaternion.identity), 2f);
+                                int 音效 = Random.Range(0, 打击音效.Length);
+                                Destroy(Instantiate(打击音效[音效], transform.position, Quaternion.identity), 2f);
                             }
                         }
                     }
@@ -333,43 +332,43 @@ public class 行为_生化僵尸Shjs : MonoBehaviour
     /// </summary>
     bool 敌人判断(Zsx主属性 data, bool 判断距离)
     {
-        bool bool1 = true;
-        if (data.生命值 <= 0 && bool1 == true)
+        bool 可行 = true;
+        if (data.生命值 <= 0 && 可行 == true)
         {
-            bool1 = false;
+            可行 = false;
         }
-        if (data.阵营 == Data.阵营 && bool1 == true)
+        if (data.阵营 == Data.阵营 && 可行 == true)
         {
-            bool1 = false;
+            可行 = false;
         }
-        if ((data.碰撞属性 == "地面" || data.碰撞属性 == "浮空" || data.碰撞属性 == "脑子") && bool1 == true)
+        if ((data.碰撞属性 == "地面" || data.碰撞属性 == "浮空" || data.碰撞属性 == "脑子") && 可行 == true)
         {
-            bool1 = true;
-        }
-        else
-        {
-            bool1 = false;
-        }
-        if (Vector2.Distance(data.transform.position, transform.position) < 视野 + Data.碰撞体积 && bool1 == true)
-        {
-            bool1 = true;
+            可行 = true;
         }
         else
         {
-            bool1 = false;
+            可行 = false;
+        }
+        if (Vector2.Distance(data.transform.position, transform.position) < 视野 + Data.碰撞体积 && 可行 == true)
+        {
+            可行 = true;
+        }
+        else
+        {
+            可行 = false;
         }
         if (Data.目标 && 判断距离 == true)
         {
-            if (Vector2.Distance(data.transform.position, transform.position) < Vector2.Distance(Data.目标.transform.position, transform.position) && bool1 == true)
+            if (Vector2.Distance(data.transform.position, transform.position) < Vector2.Distance(Data.目标.transform.position, transform.position) && 可行 == true)
             {
-                bool1 = true;
+                可行 = true;
             }
             else
             {
-                bool1 = false;
+                可行 = false;
             }
         }
-        return bool1;
+        return 可行;
     }
 
     public Zsx主属性 Data;

@@ -318,8 +318,8 @@ public class 行为_自走雷机甲Zzljj : MonoBehaviour
                 // behind the facing direction. They inherit faction, size and damage ratio.
                 for (int i = 0; i < 2; i++)
                 {
-                    GameObject komkom = Instantiate(子弹, new Vector2(this.transform.position.x - 0.75f * Data.方向, this.transform.position.y + 0.5f - i), Quaternion.identity);
-                    Zsx主属性 data = komkom.GetComponent<Zsx主属性>();
+                    GameObject 克隆 = Instantiate(子弹, new Vector2(this.transform.position.x - 0.75f * Data.方向, this.transform.position.y + 0.5f - i), Quaternion.identity);
+                    Zsx主属性 data = 克隆.GetComponent<Zsx主属性>();
                     data.阵营 = Data.阵营;
                     // The mine's health is set to 子弹生命值; the mine detonates once its health
                     // reaches 0.
@@ -327,7 +327,7 @@ public class 行为_自走雷机甲Zzljj : MonoBehaviour
                     data.尺寸 = Data.尺寸;
 
                     // 获取子弹的行为组件并设置属性
-                    行为_自走雷Zzl bulletBehavior = komkom.GetComponent<行为_自走雷Zzl>();
+                    行为_自走雷Zzl bulletBehavior = 克隆.GetComponent<行为_自走雷Zzl>();
                     data.攻击力比率 = Data.攻击力比率;
                     // Damage and knockback are only copied when the prefab carries the mine
                     // behaviour; the mine then multiplies by 攻击力比率 again when it explodes.
@@ -339,8 +339,8 @@ public class 行为_自走雷机甲Zzljj : MonoBehaviour
                     }
                     if (打击音效.Length != 0)
                     {
-                        int JT = UnityEngine.Random.Range(0, 打击音效.Length);
-                        GameObject hit = Instantiate(打击音效[JT], this.transform.position, Quaternion.identity);
+                        int 音效 = UnityEngine.Random.Range(0, 打击音效.Length);
+                        GameObject hit = Instantiate(打击音效[音效], this.transform.position, Quaternion.identity);
                         Destroy(hit, 2f);
                     }
                     

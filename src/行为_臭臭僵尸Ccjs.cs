@@ -296,15 +296,15 @@ public class 行为_臭臭僵尸Ccjs : MonoBehaviour
                                 data.伤害(this.攻击力 * Data.攻击力比率, this.攻击属性, this.gameObject, false);
 
                                 // 创建击退效果
-                                JT击退属性 komkomkomk = Instantiate(击退, this.transform.position, Quaternion.identity).GetComponent<JT击退属性>();
-                                komkomkomk.击退目标 = data.gameObject;
-                                komkomkomk.击退值 = this.击退值;
-                                komkomkomk.击退衰减 = this.击退衰减;
-                                komkomkomk.击退方向 = (data.transform.position - this.transform.position).normalized;
+                                JT击退属性 击退属性 = Instantiate(击退, this.transform.position, Quaternion.identity).GetComponent<JT击退属性>();
+                                击退属性.击退目标 = data.gameObject;
+                                击退属性.击退值 = this.击退值;
+                                击退属性.击退衰减 = this.击退衰减;
+                                击退属性.击退方向 = (data.transform.position - this.transform.position).normalized;
                                 if (打击音效.Length != 0)
                                 {
-                                    int JT = UnityEngine.Random.Range(0, 打击音效.Length);
-                                    GameObject hit = Instantiate(打击音效[JT], this.transform.position, Quaternion.identity);
+                                    int 音效 = UnityEngine.Random.Range(0, 打击音效.Length);
+                                    GameObject hit = Instantiate(打击音效[音效], this.transform.position, Quaternion.identity);
                                     Destroy(hit, 2f);
                                 }
                                 

@@ -104,10 +104,10 @@ public class 行为_蘑影战士Myzs : MonoBehaviour {
                 case "ATTACK":
                     // Integer Range(1, 3) returns 1 or 2, picking one of the two attack animations
                     // with equal odds.
-                    int message = UnityEngine.Random.Range(1, 3);
-                    if (message == 1) {
+                    int dice = UnityEngine.Random.Range(1, 3);
+                    if (dice == 1) {
                         Arm.animation.Play("attack", -1);
-                    } else if (message == 2) {
+                    } else if (dice == 2) {
                         Arm.animation.Play("attack2", -1);
                     }
                     break;
@@ -257,10 +257,10 @@ public class 行为_蘑影战士Myzs : MonoBehaviour {
                         jt击退属性.击退衰减 = 击退衰减;
                         jt击退属性.击退方向 = (data.transform.position - this.transform.position).normalized;
                         if (打击音效.Length > 0) {
-                            int a = UnityEngine.Random.Range(0, 打击音效.Length);
+                            int 音效 = UnityEngine.Random.Range(0, 打击音效.Length);
                             // The sound object is destroyed after 2 seconds so it does not pile
                             // up.
-                            GameObject.Destroy(GameObject.Instantiate(打击音效[a], this.transform.position, Quaternion.identity), 2);
+                            GameObject.Destroy(GameObject.Instantiate(打击音效[音效], this.transform.position, Quaternion.identity), 2);
                         }
                     }
                 }
@@ -276,8 +276,8 @@ public class 行为_蘑影战士Myzs : MonoBehaviour {
                         jt击退属性.击退衰减 = 击退衰减;
                         jt击退属性.击退方向 = (data.transform.position - this.transform.position).normalized;
                         if (打击音效.Length > 0) {
-                            int a = UnityEngine.Random.Range(0, 打击音效.Length);
-                            GameObject.Destroy(GameObject.Instantiate(打击音效[a], this.transform.position, Quaternion.identity), 2);
+                            int 音效 = UnityEngine.Random.Range(0, 打击音效.Length);
+                            GameObject.Destroy(GameObject.Instantiate(打击音效[音效], this.transform.position, Quaternion.identity), 2);
                         }
                     }
                 }

@@ -216,8 +216,8 @@ public class 行为_装甲豌豆Zjwd : MonoBehaviour {
                 data.身体.transform.position = new Vector2(this.transform.position.x, this.transform.position.y + data.高度);
             }
             if (打击音效.Length > 0) {
-                int a = UnityEngine.Random.Range(0, 打击音效.Length);
-                GameObject.Destroy(GameObject.Instantiate(打击音效[a], this.transform.position, Quaternion.identity), 2);
+                int 音效 = UnityEngine.Random.Range(0, 打击音效.Length);
+                GameObject.Destroy(GameObject.Instantiate(打击音效[音效], this.transform.position, Quaternion.identity), 2);
             }
         }
     }

@@ -47,8 +47,8 @@ public class 行为_西瓜子弹Xgzd : MonoBehaviour {
         if (击中 == false && Data.生命值 <= 0) {
             击中 = true;
             if (打击音效.Length > 0) {
-                int a = UnityEngine.Random.Range(0, 打击音效.Length);
-                GameObject.Destroy(GameObject.Instantiate(打击音效[a], this.transform.position, Quaternion.identity), 2);
+                int 音效 = UnityEngine.Random.Range(0, 打击音效.Length);
+                GameObject.Destroy(GameObject.Instantiate(打击音效[音效], this.transform.position, Quaternion.identity), 2);
             }
             for (int i = 0; i < Game游戏属性.总单位.Count; i++) {
                 Zsx主属性 data = Game游戏属性.总单位[i].GetComponent<Zsx主属性>();

@@ -114,8 +114,8 @@ public class 行为_西瓜投手Xgts : MonoBehaviour
                     {
                         // Random.Range with ints excludes the upper bound, so (1, 2) always yields
                         // 1. Only DEATH, with (1, 3), picks between two clips.
-                        int pfz = UnityEngine.Random.Range(1, 2);
-                        switch (pfz)
+                        int dice = UnityEngine.Random.Range(1, 2);
+                        switch (dice)
                         {
                             case 1:
                                 Arm.animation.Play("stand", -1);
@@ -125,8 +125,8 @@ public class 行为_西瓜投手Xgts : MonoBehaviour
                     break;
                 case "WALK":
                     {
-                        int pfz = UnityEngine.Random.Range(1, 2);
-                        switch (pfz)
+                        int dice = UnityEngine.Random.Range(1, 2);
+                        switch (dice)
                         {
                             case 1:
                                 Arm.animation.Play("walk", -1);
@@ -136,8 +136,8 @@ public class 行为_西瓜投手Xgts : MonoBehaviour
                     break;
                 case "WALK_BACK":
                     {
-                        int pfz = UnityEngine.Random.Range(1, 2);
-                        switch (pfz)
+                        int dice = UnityEngine.Random.Range(1, 2);
+                        switch (dice)
                         {
                             case 1:
                                 Arm.animation.Play("walk_back", -1);
@@ -147,8 +147,8 @@ public class 行为_西瓜投手Xgts : MonoBehaviour
                     break;
                 case "ATTACK":
                     {
-                        int pfz = UnityEngine.Random.Range(1, 2);
-                        switch (pfz)
+                        int dice = UnityEngine.Random.Range(1, 2);
+                        switch (dice)
                         {
                             case 1:
                                 Arm.animation.Play("attack", -1);
@@ -158,8 +158,8 @@ public class 行为_西瓜投手Xgts : MonoBehaviour
                     break;
                 case "DEATH":
                     {
-                        int pfz = UnityEngine.Random.Range(1, 3);
-                        switch (pfz)
+                        int dice = UnityEngine.Random.Range(1, 3);
+                        switch (dice)
                         {
                             case 1:
                                 Arm.animation.Play("death", -1);
@@ -318,22 +318,22 @@ public class 行为_西瓜投手Xgts : MonoBehaviour
                 {
                     // The shot spawns half a unit ahead on the side the plant is facing.
                     GameObject 克隆 = Instantiate(子弹, new Vector2(transform.position.x + 0.5f * Data.方向, transform.position.y), Quaternion.identity);
-                    Zd子弹属性 自身 = 克隆.GetComponent<Zd子弹属性>();
-                    自身.阵营 = Data.阵营;
-                    自身.攻击力 = 攻击力 * Data.攻击力比率;
-                    自身.击退值 = 击退值;
-                    自身.击退衰减 = 击退衰减;
-                    自身.方向 = (Data.目标.transform.position - transform.position).normalized;
-                    自身.生命值 = 子弹生命值;
-                    自身.高度 = 1.5f * Data.尺寸;
+                    Zd子弹属性 proj = 克隆.GetComponent<Zd子弹属性>();
+                    proj.阵营 = Data.阵营;
+                    proj.攻击力 = 攻击力 * Data.攻击力比率;
+                    proj.击退值 = 击退值;
+                    proj.击退衰减 = 击退衰减;
+                    proj.方向 = (Data.目标.transform.position - transform.position).normalized;
+                    proj.生命值 = 子弹生命值;
+                    proj.高度 = 1.5f * Data.尺寸;
                     // Ground shot speed is the distance minus the target's current speed, scaled
                     // by 0.9–1.0. At distance 10 with a target moving at 1, the speed is 9 × r.
-                    自身.速度 = (Vector2.Distance(transform.position, Data.目标.transform.position) - Data.目标.GetComponent<Zsx主属性>().当前移动速度) * UnityEngine.Random.Range(0.9f, 1.0f);
+                    proj.速度 = (Vector2.Distance(transform.position, Data.目标.transform.position) - Data.目标.GetComponent<Zsx主属性>().当前移动速度) * UnityEngine.Random.Range(0.9f, 1.0f);
                     float 高度 = Data.目标.GetComponent<Zsx主属性>().高度;
                     // Targets raised 0.2 or more get a straight, fast shot instead of the arc.
                     if (高度 >= 0.2f)
                     {
-                        自身.速度 = 20;
+                        proj.速度 = 20;
                         if (克隆.transform.GetChild(0).GetComponent<行为_西瓜子弹Xgzd>())
                         {
                             克隆.transform.GetChild(0).GetComponent<行为_西瓜子弹Xgzd>().抛物线 = false;
@@ -345,16 +345,16 @@ public class 行为_西瓜投手Xgts : MonoBehaviour
                         // The climb rate closes the height gap over the flight time, which is
                         // distance / speed. With launch height 1.5 (size 1), target height 3,
                         // distance 10 and speed 20, time is 0.5 and the rate is 1.5 / 0.5 = 3.
-                        自身.高度速度 = (高度 - 1.5f * Data.尺寸)/(Vector2.Distance(Data.目标.transform.position,transform.position)/自身.速度) * UnityEngine.Random.Range(0.9f, 1.0f);
+                        proj.高度速度 = (高度 - 1.5f * Data.尺寸)/(Vector2.Distance(Data.目标.transform.position,transform.position)/proj.速度) * UnityEngine.Random.Range(0.9f, 1.0f);
                         // The height cap is the higher of the two ends, so the shot is not culled
                         // on its way up or down.
                         if (1.5f * Data.尺寸 > 高度)
                         {
-                            自身.最大高度 = 1.5f * Data.尺寸;
+                            proj.最大高度 = 1.5f * Data.尺寸;
                         }
                         else
                         {
-                            自身.最大高度 = 高度;
+                            proj.最大高度 = 高度;
                         }
                     }
                     else
@@ -369,14 +369,14 @@ public class 行为_西瓜投手Xgts : MonoBehaviour
                         }
                         // The arc peak is scaled by size. The initial upward speed is 19 × size,
                         // and the child shot's acceleration pulls it back down.
-                        自身.最大高度 = 20 * Data.尺寸;
-                        自身.高度速度 = 20 * Data.尺寸 - Data.尺寸;
+                        proj.最大高度 = 20 * Data.尺寸;
+                        proj.高度速度 = 20 * Data.尺寸 - Data.尺寸;
                     }
-                    自身.transform.localScale = new Vector3(Data.尺寸 * Data.方向, Data.尺寸, Data.尺寸);
-                    if (自身.身体)
+                    proj.transform.localScale = new Vector3(Data.尺寸 * Data.方向, Data.尺寸, Data.尺寸);
+                    if (proj.身体)
                     {
                         // The visible body is placed at the launch height above the plant's feet.
-                        自身.身体.transform.position = new Vector2(transform.position.x, transform.position.y + 自身.高度);
+                        proj.身体.transform.position = new Vector2(transform.position.x, transform.position.y + proj.高度);
                     }
                     if (打击音效.Length != 0)
                     {

@@ -100,8 +100,8 @@ public class 行为_读报僵尸Dbjs : MonoBehaviour
             Data.状态机 = "FN";
             if (愤怒音效.Length != 0)
             {
-                int pfz = UnityEngine.Random.Range(0, 愤怒音效.Length);
-                GameObject go = Instantiate(愤怒音效[pfz], transform.position, Quaternion.identity);
+                int 音效 = UnityEngine.Random.Range(0, 愤怒音效.Length);
+                GameObject go = Instantiate(愤怒音效[音效], transform.position, Quaternion.identity);
                 Destroy(go, 2);
             }
         }
@@ -122,8 +122,8 @@ public class 行为_读报僵尸Dbjs : MonoBehaviour
             {
                 case "STAND":
                     {
-                        int pfz = UnityEngine.Random.Range(1, 2);
-                        switch (pfz)
+                        int dice = UnityEngine.Random.Range(1, 2);
+                        switch (dice)
                         {
                             case 1:
                                 // Every state except FN and DEATH has a separate enraged clip,
@@ -142,8 +142,8 @@ public class 行为_读报僵尸Dbjs : MonoBehaviour
                     break;
                 case "WALK":
                     {
-                        int pfz = UnityEngine.Random.Range(1, 2);
-                        switch (pfz)
+                        int dice = UnityEngine.Random.Range(1, 2);
+                        switch (dice)
                         {
                             case 1:
                                 if (愤怒)
@@ -160,8 +160,8 @@ public class 行为_读报僵尸Dbjs : MonoBehaviour
                     break;
                 case "FN":
                     {
-                        int pfz = UnityEngine.Random.Range(1, 2);
-                        switch (pfz)
+                        int dice = UnityEngine.Random.Range(1, 2);
+                        switch (dice)
                         {
                             case 1:
                                 Arm.animation.Play("fn", -1);
@@ -171,8 +171,8 @@ public class 行为_读报僵尸Dbjs : MonoBehaviour
                     break;
                 case "ATTACK":
                     {
-                        int pfz = UnityEngine.Random.Range(1, 2);
-                        switch (pfz)
+                        int dice = UnityEngine.Random.Range(1, 2);
+                        switch (dice)
                         {
                             case 1:
                                 if (愤怒)
@@ -189,8 +189,8 @@ public class 行为_读报僵尸Dbjs : MonoBehaviour
                     break;
                 case "DEATH":
                     {
-                        int pfz = UnityEngine.Random.Range(1, 2);
-                        switch (pfz)
+                        int dice = UnityEngine.Random.Range(1, 2);
+                        switch (dice)
                         {
                             case 1:
                                 Arm.animation.Play("death", -1);
@@ -321,19 +321,19 @@ public class 行为_读报僵尸Dbjs : MonoBehaviour
                     // A bite frame that fires after death does no damage.
                     if (Data.生命值 > 0)
                     {
-                        Zsx主属性 另外 = Data.目标.GetComponent<Zsx主属性>();
+                        Zsx主属性 data = Data.目标.GetComponent<Zsx主属性>();
                         // The bite reaches 2.5 × attack range plus the target's size. Range 2
                         // gives 5 plus that size, which covers targets that drift during the swing.
-                        if (敌人判断(另外, false) && Vector2.Distance(另外.transform.position, transform.position) < 攻击距离 * 2.5f + 另外.碰撞体积)
+                        if (敌人判断(data, false) && Vector2.Distance(data.transform.position, transform.position) < 攻击距离 * 2.5f + data.碰撞体积)
                         {
-                            另外.伤害(攻击力 * Data.攻击力比率, 攻击属性, gameObject, false);
+                            data.伤害(攻击力 * Data.攻击力比率, 攻击属性, gameObject, false);
                             GameObject 克隆 = Instantiate(击退, transform.position, Quaternion.identity);
                             JT击退属性 属性 = 克隆.GetComponent<JT击退属性>();
-                            属性.击退目标 = 另外.gameObject;
+                            属性.击退目标 = data.gameObject;
                             属性.击退值 = 击退值;
                             属性.击退衰减 = 击退衰减;
                             // Knockback pushes along the line from attacker to victim.
-                            属性.击退方向 = (另外.transform.position - transform.position).normalized;
+                            属性.击退方向 = (data.transform.position - transform.position).normalized;
                             if (打击音效.Length != 0)
                             {
                                 int i = UnityEngine.Random.Range(0, 打击音效.Length);

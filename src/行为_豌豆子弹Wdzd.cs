@@ -61,34 +61,34 @@ public class 行为_豌豆子弹Wdzd : MonoBehaviour
     {
         if (Data.生命值 > 0)
         {
-            Zsx主属性 另外 = collision.transform.parent.GetComponent<Zsx主属性>();
+            Zsx主属性 data = collision.transform.parent.GetComponent<Zsx主属性>();
             bool 结果 = true;
-            if (!(另外.生命值 > 0))
+            if (!(data.生命值 > 0))
             {
                 结果 = false;
             }
-            if (另外.阵营 == Data.阵营 || !结果)
+            if (data.阵营 == Data.阵营 || !结果)
             {
                 结果 = false;
             }
             // A hit also needs the shot and the target within 2 height units of each other.
-            if (!(Mathf.Abs(Data.高度 - 另外.高度) < 2) || !结果)
+            if (!(Mathf.Abs(Data.高度 - data.高度) < 2) || !结果)
             {
                 结果 = false;
             }
-            if (!(另外.碰撞属性 == "地面" || 另外.碰撞属性 == "浮空" || 另外.碰撞属性 == "空中") || !结果)
+            if (!(data.碰撞属性 == "地面" || data.碰撞属性 == "浮空" || data.碰撞属性 == "空中") || !结果)
             {
                 结果 = false;
             }
             if (结果)
             {
-                另外.伤害(Data.攻击力, Data.攻击属性, gameObject, false);
+                data.伤害(Data.攻击力, Data.攻击属性, gameObject, false);
                 GameObject 克隆 = Instantiate(击退, transform.position, Quaternion.identity);
                 JT击退属性 属性 = 克隆.GetComponent<JT击退属性>();
-                属性.击退目标 = 另外.gameObject;
+                属性.击退目标 = data.gameObject;
                 属性.击退值 = Data.击退值;
                 属性.击退衰减 = Data.击退衰减;
-                属性.击退方向 = (另外.transform.position - Data.transform.position).normalized;
+                属性.击退方向 = (data.transform.position - Data.transform.position).normalized;
                 // Each hit costs 1 health and cuts damage to 60%. A shot with 10 health and 20
                 // damage does 20, then 12, then 7.2.
                 Data.生命值 -= 1;

@@ -295,11 +295,11 @@ public class 行为_跳跳僵尸Ttjs : MonoBehaviour
                         {
                             data.伤害(攻击力 * Data.攻击力比率 *0.4f, 攻击属性, gameObject, false);
                         }
-                        JT击退属性 彩蛋 = Instantiate(击退, this.transform.position, Quaternion.identity).GetComponent<JT击退属性>();
-                        彩蛋.击退目标  = data.gameObject;
-                        彩蛋.击退值 = 击退值;
-                        彩蛋.击退衰减 = 击退衰减;
-                        彩蛋.击退方向 = (data.transform.position - transform.position).normalized;
+                        JT击退属性 击退属性 = Instantiate(击退, this.transform.position, Quaternion.identity).GetComponent<JT击退属性>();
+                        击退属性.击退目标  = data.gameObject;
+                        击退属性.击退值 = 击退值;
+                        击退属性.击退衰减 = 击退衰减;
+                        击退属性.击退方向 = (data.transform.position - transform.position).normalized;
                         // A hit sound plays once per struck unit, on top of the one played at
                         // landing.
                         if (打击音效.Length > 0)

@@ -250,15 +250,15 @@ public class 行为_铁刃醋栗Trcl : MonoBehaviour
                         {
 
                             目标.伤害(攻击力 * Data.攻击力比率 * 2, 攻击属性, this.gameObject, false);
-                            JT击退属性 击退坐标 = Instantiate(击退, this.transform.position, Quaternion.identity).GetComponent<JT击退属性>();
-                            击退坐标.击退目标 = 目标.gameObject;
-                            击退坐标.击退值 = 击退值;
-                            击退坐标.击退衰减 = 击退衰减;
-                            击退坐标.击退方向 = (目标.transform.position - this.transform.position).normalized;
+                            JT击退属性 击退属性 = Instantiate(击退, this.transform.position, Quaternion.identity).GetComponent<JT击退属性>();
+                            击退属性.击退目标 = 目标.gameObject;
+                            击退属性.击退值 = 击退值;
+                            击退属性.击退衰减 = 击退衰减;
+                            击退属性.击退方向 = (目标.transform.position - this.transform.position).normalized;
                             if (打击音效.Length > 0)
                             {
-                                int r = UnityEngine.Random.Range(0, 打击音效.Length);
-                                Destroy(Instantiate(打击音效[r], this.transform.position, Quaternion.identity), 2);
+                                int 音效 = UnityEngine.Random.Range(0, 打击音效.Length);
+                                Destroy(Instantiate(打击音效[音效], this.transform.position, Quaternion.identity), 2);
                             }
 
                         }
@@ -290,15 +290,15 @@ public class 行为_铁刃醋栗Trcl : MonoBehaviour
                         {
 
                             目标.伤害(攻击力 * Data.攻击力比率, 攻击属性, this.gameObject, false);
-                            JT击退属性 击退坐标 = Instantiate(击退, this.transform.position, Quaternion.identity).GetComponent<JT击退属性>();
-                            击退坐标.击退目标 = 目标.gameObject;
-                            击退坐标.击退值 = 击退值;
-                            击退坐标.击退衰减 = 击退衰减;
-                            击退坐标.击退方向 = (目标.transform.position - this.transform.position).normalized;
+                            JT击退属性 击退属性 = Instantiate(击退, this.transform.position, Quaternion.identity).GetComponent<JT击退属性>();
+                            击退属性.击退目标 = 目标.gameObject;
+                            击退属性.击退值 = 击退值;
+                            击退属性.击退衰减 = 击退衰减;
+                            击退属性.击退方向 = (目标.transform.position - this.transform.position).normalized;
                             if (打击音效.Length > 0)
                             {
-                                int r = UnityEngine.Random.Range(0, 打击音效.Length);
-                                Destroy(Instantiate(打击音效[r], this.transform.position, Quaternion.identity), 2);
+                                int 音效 = UnityEngine.Random.Range(0, 打击音效.Length);
+                                Destroy(Instantiate(打击音效[音效], this.transform.position, Quaternion.identity), 2);
                             }
 
                         }

@@ -260,8 +260,8 @@ public class 行为_闪电芦苇Sdlw : MonoBehaviour
                     {
                         if (打击音效.Length > 0)
                         {
-                            int r = UnityEngine.Random.Range(0, 打击音效.Length);
-                            Destroy(Instantiate(打击音效[r], this.transform.position, Quaternion.identity), 2);
+                            int 音效 = UnityEngine.Random.Range(0, 打击音效.Length);
+                            Destroy(Instantiate(打击音效[音效], this.transform.position, Quaternion.identity), 2);
                         }
                         打击次数 -= 1;
                         目标.伤害(当前攻击力, 攻击属性, this.gameObject, false);
@@ -304,8 +304,8 @@ public class 行为_闪电芦苇Sdlw : MonoBehaviour
                     {
                         if (打击音效.Length > 0)
                         {
-                            int r = UnityEngine.Random.Range(0, 打击音效.Length);
-                            Destroy(Instantiate(打击音效[r], this.transform.position, Quaternion.identity), 2);
+                            int 音效 = UnityEngine.Random.Range(0, 打击音效.Length);
+                            Destroy(Instantiate(打击音效[音效], this.transform.position, Quaternion.identity), 2);
                         }
                         打击次数 -= 1;
                         目标.伤害(当前攻击力, 攻击属性, this.gameObject, false);

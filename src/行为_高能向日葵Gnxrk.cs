@@ -242,9 +242,9 @@ public class 行为_高能向日葵Gnxrk : MonoBehaviour
     {
         if (Data.目标)
         {
-            Zsx主属性 nbr = Data.目标.GetComponent<Zsx主属性>();
+            Zsx主属性 data = Data.目标.GetComponent<Zsx主属性>();
             // The range includes the target's collision size.
-            if (攻击间隔 >= 攻击间隔上限 && Vector2.Distance(nbr.transform.position, transform.position) < 攻击距离 + nbr.碰撞体积)
+            if (攻击间隔 >= 攻击间隔上限 && Vector2.Distance(data.transform.position, transform.position) < 攻击距离 + data.碰撞体积)
             {
                 Data.状态机 = "ATTACK";
                 攻击间隔 = 0;
@@ -295,31 +295,31 @@ public class 行为_高能向日葵Gnxrk : MonoBehaviour
 
     bool 敌人判断(Zsx主属性 data, bool 判断距离)
     {
-        bool bc = true;
-        if ((data.生命值 <= 0) || bc == false)
+        bool 可行 = true;
+        if ((data.生命值 <= 0) || 可行 == false)
         {
-            bc = false;
+            可行 = false;
         }
-        if (data.阵营 == Data.阵营 || bc == false)
+        if (data.阵营 == Data.阵营 || 可行 == false)
         {
-            bc = false;
+            可行 = false;
         }
-        if ((data.碰撞属性 != "地面" && data.碰撞属性 != "浮空") || bc == false)
+        if ((data.碰撞属性 != "地面" && data.碰撞属性 != "浮空") || 可行 == false)
         {
-            bc = false;
+            可行 = false;
         }
         // Vision is widened by this unit's own collision size, not the target's.
-        if (Vector2.Distance(data.transform.position, transform.position) >= 视野 + Data.碰撞体积 || bc == false)
+        if (Vector2.Distance(data.transform.position, transform.position) >= 视野 + Data.碰撞体积 || 可行 == false)
         {
-            bc = false;
+            可行 = false;
         }
         if (Data.目标 && 判断距离)
         {
-            if (Vector2.Distance(data.transform.position, transform.position) >= Vector2.Distance(Data.目标.transform.position, transform.position) || bc == false)
+            if (Vector2.Distance(data.transform.position, transform.position) >= Vector2.Distance(Data.目标.transform.position, transform.position) || 可行 == false)
             {
-                bc = false;
+                可行 = false;
             }
         }
-        return bc;
+        return 可行;
     }
 }

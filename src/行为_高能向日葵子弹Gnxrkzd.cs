@@ -35,11 +35,11 @@ public class 行为_高能向日葵子弹Gnxrkzd : MonoBehaviour
             data.伤害(Data.攻击力, Data.攻击属性, gameObject, false);
             // Each hit weakens the laser: 90, then 72, then 57.6.
             Data.攻击力 = Data.攻击力 * 0.8f;//衰减
-            JT击退属性 hu = Instantiate(击退, transform.position, Quaternion.identity).GetComponent<JT击退属性>();
-            hu.击退目标 = data.gameObject;
-            hu.击退值 = Data.击退值;
-            hu.击退衰减 = Data.击退衰减;
-            hu.击退方向 = (data.transform.position - Data.transform.position).normalized;
+            JT击退属性 击退属性 = Instantiate(击退, transform.position, Quaternion.identity).GetComponent<JT击退属性>();
+            击退属性.击退目标 = data.gameObject;
+            击退属性.击退值 = Data.击退值;
+            击退属性.击退衰减 = Data.击退衰减;
+            击退属性.击退方向 = (data.transform.position - Data.transform.position).normalized;
             if (打击音效.Length > 0)
             {
                 int 随机数 = Random.Range(0, 打击音效.Length);
@@ -50,25 +50,25 @@ public class 行为_高能向日葵子弹Gnxrkzd : MonoBehaviour
 
     bool 敌人判断(Zsx主属性 data)
     {
-        bool bc = true;
-        if ((data.生命值 <= 0) || bc == false)
+        bool 可行 = true;
+        if ((data.生命值 <= 0) || 可行 == false)
         {
-            bc = false;
+            可行 = false;
         }
-        if (data.阵营 == Data.阵营 || bc == false)
+        if (data.阵营 == Data.阵营 || 可行 == false)
         {
-            bc = false;
+            可行 = false;
         }
-        if ((data.碰撞属性 != "地面" && data.碰撞属性 != "浮空" && data.碰撞属性 != "空中" && data.碰撞属性 != "脑子") || bc == false)
+        if ((data.碰撞属性 != "地面" && data.碰撞属性 != "浮空" && data.碰撞属性 != "空中" && data.碰撞属性 != "脑子") || 可行 == false)
         {
-            bc = false;
+            可行 = false;
         }
         // Units at height 1 or above are never hit.
-        if (data.高度 >= 1 || bc == false)
+        if (data.高度 >= 1 || 可行 == false)
         {
-            bc = false;
+            可行 = false;
         }
-        return bc;
+        return 可行;
     }
 
 
