@@ -185,8 +185,8 @@ public class 行为_加拉塔仙人掌Kz : MonoBehaviour
 
         // 方向 appears twice and its sign cancels (−1 × −1 = 1), so facing never reverses travel.
         // Only 移动方向 sets the path.
-        transform.Translate((Vector3)(移动方向.normalized * 移动速度 * Data.全局速度 * Data.移动速度 * Data.方向 * Time.deltaTime
-            * Mathf.Sign((float)Data.方向)), Space.World);
+        transform.Translate(移动方向.normalized * 移动速度 * Data.全局速度 * Data.移动速度 * Data.方向 * Time.deltaTime
+            * Mathf.Sign(Data.方向), Space.World);
     }
 
     void 事件(string type, EventObject eventObject)
@@ -243,12 +243,12 @@ public class 行为_加拉塔仙人掌Kz : MonoBehaviour
         if (data.生命值 <= 0 || !成立) { 成立 = false; }
         if (data.阵营 == Data.阵营 || !成立) { 成立 = false; }
         if (data.碰撞属性 != "地面" || !成立) { 成立 = false; }
-        if (Vector2.Distance((Vector2)data.transform.position, (Vector2)transform.position) >= 视野 + Data.碰撞体积 || !成立) { 成立 = false; }
-        if (Vector2.Distance((Vector2)data.transform.position, (Vector2)transform.position) <= 2 + Data.碰撞体积 || !成立) { 成立 = false; }
+        if (Vector2.Distance(data.transform.position, transform.position) >= 视野 + Data.碰撞体积 || !成立) { 成立 = false; }
+        if (Vector2.Distance(data.transform.position, transform.position) <= 2 + Data.碰撞体积 || !成立) { 成立 = false; }
 
         if (Data.目标 && 判断距离)
         {
-            if (Vector2.Distance((Vector2)data.transform.position, (Vector2)transform.position) >= Vector2.Distance((Vector2)Data.目标.transform.position, (Vector2)transform.position) || !成立) { 成立 = false; }
+            if (Vector2.Distance(data.transform.position, transform.position) >= Vector2.Distance(Data.目标.transform.position, transform.position) || !成立) { 成立 = false; }
         }
 
         return 成立;

@@ -70,7 +70,7 @@ public class 行为_加拉塔仙人掌子弹Jltxrzzd : MonoBehaviour
                 JT.击退目标 = data.gameObject;
                 JT.击退值 = Data.击退值;
                 JT.击退衰减 = Data.击退衰减;
-                JT.击退方向 = (Vector2)(data.transform.position - Data.transform.position).normalized;
+                JT.击退方向 = (data.transform.position - Data.transform.position).normalized;
 
                 if (打击音效.Length > 0)
                 {

@@ -43,7 +43,7 @@ public class 行为_加拉塔仙人掌撞击Jltxrzzj : MonoBehaviour
                 // Knockback scales the same way: 7 at half speed gives 3.5.
                 JT.击退值 = Data2.击退值 * (Data2.移动速度 / Data2.移动速度上限);
                 JT.击退衰减 = Data2.击退衰减;
-                JT.击退方向 = (Vector2)(data.transform.position - Data.transform.position).normalized;
+                JT.击退方向 = (data.transform.position - Data.transform.position).normalized;
 
                 if (打击音效.Length > 0)
                 {

@@ -97,7 +97,7 @@ public class 行为_坚果护卫Jghw : MonoBehaviour
 
                 // If the target is already within reach, the unit stands instead of walking into
                 // it.
-                if (Vector2.Distance((Vector2)data.transform.position, (Vector2)transform.position) < 攻击距离 + data.碰撞体积)
+                if (Vector2.Distance(data.transform.position, transform.position) < 攻击距离 + data.碰撞体积)
                 {
                     Data.状态机 = "STAND";
                 }
@@ -212,7 +212,7 @@ public class 行为_坚果护卫Jghw : MonoBehaviour
             // The two 方向 factors cancel, so the unit always heads straight at its target. Here 方向
             // only sets facing.
             transform.Translate((Data.目标.transform.position - transform.position).normalized * 移动速度 * Data.全局速度 * Data.移动速度 * Data.方向 * Time.deltaTime
-            * Mathf.Sign((float)Data.方向), Space.World);
+            * Mathf.Sign(Data.方向), Space.World);
         }
         else
         {
@@ -266,7 +266,7 @@ public class 行为_坚果护卫Jghw : MonoBehaviour
             var data = Data.目标.GetComponent<Zsx主属性>();
 
             // Reach includes the target's collision size.
-            if (攻击间隔 >= 攻击间隔上限 && Vector2.Distance((Vector2)data.transform.position, (Vector2)transform.position) < 攻击距离 + data.碰撞体积)
+            if (攻击间隔 >= 攻击间隔上限 && Vector2.Distance(data.transform.position, transform.position) < 攻击距离 + data.碰撞体积)
             {
                 Data.状态机 = "ATTACK";
                 攻击间隔 = 0;
@@ -286,7 +286,7 @@ public class 行为_坚果护卫Jghw : MonoBehaviour
                     // The hit range (2.5× reach plus the target's size) is looser than the trigger
                     // range, so a target that stepped back during the wind-up still gets hit. It
                     // must still be a living enemy.
-                    if (敌人判断(data, false) && Vector2.Distance((Vector2)data.transform.position, (Vector2)transform.position) < 攻击距离 * 2.5f + data.碰撞体积)
+                    if (敌人判断(data, false) && Vector2.Distance(data.transform.position, transform.position) < 攻击距离 * 2.5f + data.碰撞体积)
                     {
                         data.伤害(攻击力 * Data.攻击力比率, 攻击属性, gameObject, false);
 
@@ -295,7 +295,7 @@ public class 行为_坚果护卫Jghw : MonoBehaviour
                         JT.击退目标 = data.gameObject;
                         JT.击退值 = 击退值;
                         JT.击退衰减 = 击退衰减;
-                        JT.击退方向 = (Vector2)(data.transform.position - transform.position).normalized;
+                        JT.击退方向 = (data.transform.position - transform.position).normalized;
 
                         if (打击音效.Length > 0)
                         {
@@ -324,11 +324,11 @@ public class 行为_坚果护卫Jghw : MonoBehaviour
         if (data.阵营 == Data.阵营 || !成立) { 成立 = false; }
         // Ground and floating units qualify. Unlike the cactus, there is no minimum distance.
         if ((data.碰撞属性 != "地面" && data.碰撞属性 != "浮空") || !成立) { 成立 = false; }
-        if (Vector2.Distance((Vector2)data.transform.position, (Vector2)transform.position) >= 视野 + Data.碰撞体积 || !成立) { 成立 = false; }
+        if (Vector2.Distance(data.transform.position, transform.position) >= 视野 + Data.碰撞体积 || !成立) { 成立 = false; }
 
         if (Data.目标 && 判断距离)
         {
-            if (Vector2.Distance((Vector2)data.transform.position, (Vector2)transform.position) >= Vector2.Distance((Vector2)Data.目标.transform.position, (Vector2)transform.position) || !成立) { 成立 = false; }
+            if (Vector2.Distance(data.transform.position, transform.position) >= Vector2.Distance(Data.目标.transform.position, transform.position) || !成立) { 成立 = false; }
         }
 
         return 成立;

@@ -292,13 +292,13 @@ public class 行为_废墟践踏者Fxjtz : MonoBehaviour {
 					}
 
 					//击退
-					JT击退属性 jt = ((GameObject)Instantiate(击退, transform.position, Quaternion.identity)).GetComponent<JT击退属性> ();
+					JT击退属性 jt = Instantiate(击退, transform.position, Quaternion.identity).GetComponent<JT击退属性> ();
 					jt.击退目标 = data.gameObject;
 					jt.击退值 = 击退值;
 					jt.击退衰减 = 击退衰减;
 					// Knockback points away from this unit, so each splash victim is pushed
 					// outward from the impact.
-					jt.击退方向 = (Vector2)(data.transform.position - transform.position).normalized;
+					jt.击退方向 = (data.transform.position - transform.position).normalized;
 
 					//打击音效
 					if(打击音效.Length != 0){
@@ -342,7 +342,7 @@ public class 行为_废墟践踏者Fxjtz : MonoBehaviour {
 		if(Data.目标 && 判断距离){
 			// Fails when the candidate is the same distance or farther than the current target, so
 			// ties keep the earlier unit.
-			if (Vector2.Distance(data.transform.position, transform.position) < Vector2.Distance((Vector2)Data.目标.transform.position, transform.position) == false || 判断中 == false ) {
+			if (Vector2.Distance(data.transform.position, transform.position) < Vector2.Distance(Data.目标.transform.position, transform.position) == false || 判断中 == false ) {
 				判断中 = false;
 			}
 		}

@@ -271,13 +271,13 @@ public class 行为_普通僵尸Ptjs : MonoBehaviour {
 					data.伤害(攻击力 * Data.攻击力比率, 攻击属性, this.gameObject, false);
 
 					//击退
-					JT击退属性 jt = ((GameObject)Instantiate(击退, transform.position, Quaternion.identity)).GetComponent<JT击退属性> ();
+					JT击退属性 jt = Instantiate(击退, transform.position, Quaternion.identity).GetComponent<JT击退属性> ();
 					jt.击退目标 = data.gameObject;
 					jt.击退值 = 击退值;
 					jt.击退衰减 = 击退衰减;
 					// Direction is normalized, so knockback strength comes only from 击退值 and 击退衰减,
 					// not from distance.
-					jt.击退方向 = (Vector2)(data.transform.position - transform.position).normalized;
+					jt.击退方向 = (data.transform.position - transform.position).normalized;
 
 					//击中音效
 					if(打击音效.Length != 0){
@@ -322,7 +322,7 @@ public class 行为_普通僵尸Ptjs : MonoBehaviour {
 		if(Data.目标 && 判断距离){
 			// Uses strict less-than, so an equally distant unit does not replace the current
 			// target.
-			if (!(Vector2.Distance(data.transform.position, transform.position) < Vector2.Distance((Vector2)Data.目标.transform.position, transform.position))) {
+			if (!(Vector2.Distance(data.transform.position, transform.position) < Vector2.Distance(Data.目标.transform.position, transform.position))) {
 				判断中 = false;
 			}
 		}

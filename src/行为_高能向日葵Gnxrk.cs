@@ -277,7 +277,7 @@ public class 行为_高能向日葵Gnxrk : MonoBehaviour
                 if (打击音效.Length > 0)
                 {
                     int 随机数 = Random.Range(0, 打击音效.Length);
-                    Destroy((GameObject)Instantiate(打击音效[随机数], transform.position, Quaternion.identity), 3);
+                    Destroy(Instantiate(打击音效[随机数], transform.position, Quaternion.identity), 3);
                 }
                 break;
             case "ATTACK_SOUND":
