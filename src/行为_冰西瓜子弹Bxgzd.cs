@@ -153,8 +153,8 @@ public class 行为_冰西瓜子弹Bxgzd : MonoBehaviour
             真假 = false;
         }
 
-        if (!(data.碰撞属性 == "地面") && !(data.碰撞属性 == "浮空") &&
-            !(data.碰撞属性 == "空中") && !(data.碰撞属性 == "脑子") || !真假)
+        if (data.碰撞属性 != "地面" && data.碰撞属性 != "浮空" &&
+            data.碰撞属性 != "空中" && data.碰撞属性 != "脑子" || !真假)
         {
             真假 = false;
         }

@@ -274,7 +274,7 @@ public class 行为_加拉塔仙人掌Jltxrz : MonoBehaviour
         }
 
         // Only ground units are targeted; airborne and floating units are ignored.
-        if (!(data.碰撞属性 == "地面") || !真假)
+        if (data.碰撞属性 != "地面" || !真假)
         {
             真假 = false;
         }
