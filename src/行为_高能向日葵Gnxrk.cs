@@ -262,18 +262,18 @@ public class 行为_高能向日葵Gnxrk : MonoBehaviour
         switch (eventObject.name)
         {
             case "ATTACK":
-                Zd子弹属性 子弹1 = Instantiate(子弹, new Vector2(transform.position.x, transform.position.y), Quaternion.identity).GetComponent<Zd子弹属性>();
-                子弹1.transform.GetChild(0).up = 攻击方向.normalized;
-                子弹1.阵营 = Data.阵营;
-                子弹1.攻击力 = 攻击力 * Data.攻击力比率;
-                子弹1.击退值 = 击退值;
-                子弹1.击退衰减 = 击退衰减;
-                子弹1.高度 = 1.4f * Data.尺寸 + Data.高度;
-                if (子弹1.身体)
+                Zd子弹属性 proj = Instantiate(子弹, new Vector2(transform.position.x, transform.position.y), Quaternion.identity).GetComponent<Zd子弹属性>();
+                proj.transform.GetChild(0).up = 攻击方向.normalized;
+                proj.阵营 = Data.阵营;
+                proj.攻击力 = 攻击力 * Data.攻击力比率;
+                proj.击退值 = 击退值;
+                proj.击退衰减 = 击退衰减;
+                proj.高度 = 1.4f * Data.尺寸 + Data.高度;
+                if (proj.身体)
                 {
-                    子弹1.身体.transform.position = new Vector2(transform.position.x, transform.position.y + 子弹1.高度);
+                    proj.身体.transform.position = new Vector2(transform.position.x, transform.position.y + proj.高度);
                 }
-                子弹1.transform.localScale = new Vector3(Data.尺寸, Data.尺寸 * 1.25f, Data.尺寸);
+                proj.transform.localScale = new Vector3(Data.尺寸, Data.尺寸 * 1.25f, Data.尺寸);
                 if (打击音效.Length > 0)
                 {
                     int 随机数 = Random.Range(0, 打击音效.Length);
